@@ -1,0 +1,245 @@
+using System;
+using System.Collections.Generic;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using KittyRun.Engine;
+using Microsoft.Xna.Framework.Media;
+using Microsoft.Xna.Framework.GamerServices;
+
+namespace KittyRun
+{
+    class GameModeScreen : PetsMenuScreen
+    {
+        Texture2D mBackground;
+
+        Texture2D mSurvivalBox;
+        float mSurvivalBoxScale = 1.0f;
+        Texture2D mTimeAttackBox;
+        float mTimeAttackBoxScale = 1.0f;
+        Texture2D mMultiPlayerBox;
+        float mMultiPlayerBoxScale = 1.0f;
+
+        Texture2D mScoresBox;
+
+        Effect mColorEffect;
+        int mCurrentOption = 0;
+        int mSubOption = 0;
+        int mLifeTimer;
+        int mLifeTimer2;
+
+        bool[] mButtons;
+        bool[] mLastButtons;
+        private bool SaveGameOpen;
+
+        public GameModeScreen() : base() 
+        { 
+
+        }
+
+        public override void Initalize(Dictionary<String, int> mSettings)
+        {
+            AudioManager.SetSong(0);
+
+            mSurvivalBoxScale = 1f;
+            mTimeAttackBoxScale = 1f;
+            mMultiPlayerBoxScale = 1f;
+
+            base.Initalize(mSettings);
+        }
+
+        public override void GetResources(ResourceLibrary mResources)
+        {
+            mBackground = mResources.GetTexture("menu_background_2");
+
+            mMultiPlayerBox = mResources.GetTexture("menu_box_multiplayer");
+            mSurvivalBox = mResources.GetTexture("menu_box_survival");
+            mTimeAttackBox = mResources.GetTexture("menu_box_timeattack");
+
+            mScoresBox = mResources.GetTexture("menu_box_scores");
+
+            mColorEffect = mResources.GetEffect("ColorEffect");
+
+            base.GetResources(mResources);
+        }
+
+        public override void Update(List<ControlManager> mControllers, Dictionary<String, int> mSettings, ResourceLibrary mResources, out String mNewScreen)
+        {
+            int mTempController = 0;
+         
+            mNewScreen = "";
+
+            // If "main_controller" is absent, TryGetValue leaves 0, so the first controller is
+            // read.
+            mSettings.TryGetValue("main_controller", out mTempController);
+            
+            mLastButtons = mControllers[mTempController].GetLastState();
+            mButtons = mControllers[mTempController].GetState();
+
+            // Moving needs a fresh press (down now, up last frame), so holding a direction moves
+            // one step, not one per frame.
+            if (mButtons[(int)Buttons.Down] == true && mLastButtons[(int)Buttons.Down] == false)
+            {
+                // Resetting the timer restarts the pulse at its peak, since cos(0) is 1.
+                mLifeTimer = 0;
+                mCurrentOption += 1;
+                mSubOption = 0;
+                mResources.GetSoundEffect(mSoundClick).Play();
+            }
+            else if (mButtons[(int)Buttons.Up] == true && mLastButtons[(int)Buttons.Up] == false)
+            {
+                mLifeTimer = 0;
+                mCurrentOption -= 1;
+                mSubOption = 0;
+                mResources.GetSoundEffect(mSoundClick).Play();
+            }
+            // Wraps the three options 0..2 both ways: Up from 0 gives 2, Down from 2 gives 0.
+            if (mCurrentOption < 0)
+            {
+                mCurrentOption = 2;
+            }
+            if (mCurrentOption > 2)
+            {
+                mCurrentOption = 0;
+            }
+
+            // Unlike movement, Jump is not edge-checked; a held button selects on the first frame
+            // this screen updates.
+            if (mButtons[(int)Buttons.Jump] == true)
+            {
+                mResources.GetSoundEffect(mSoundSelect).Play();
+                if (mCurrentOption == 0)
+                {
+                    mSettings["game_mode"] = 0;
+                    mNewScreen = "multi_level_select_screen";
+                }
+                else if (mCurrentOption == 1)
+                {
+                    mSettings["game_mode"] = 1;
+                    mNewScreen = "level_select_screen";
+                }
+                else if (mCurrentOption == 2)
+                {
+                    // Story mode starts a fresh run: first iteration and 3 lives.
+                    mSettings["story_iteration"] = 0;
+                    mSettings["lives"] = 3;
+                    mSettings["game_mode"] = 2;
+                    mNewScreen = "story_start_screen";
+                }
+            }
+
+            // Pulse scale between 1.008 and 1.028, period about 63 frames (2π·10); at mLifeTimer 0
+            // it is 1.028.
+            float mBound = 1.018f + (float)(Math.Cos((double)(mLifeTimer / 10f)) * .01f);
+            if (mCurrentOption == 0)
+            {
+                mSurvivalBoxScale = mBound;
+                mTimeAttackBoxScale = 1f;
+                mMultiPlayerBoxScale = 1f;
+            }
+
+            if (mCurrentOption == 1)
+            {
+                mTimeAttackBoxScale = mBound;
+                mSurvivalBoxScale = 1f;
+                mMultiPlayerBoxScale = 1f;
+            }
+
+            if (mCurrentOption == 2)
+            {
+                mMultiPlayerBoxScale = mBound;
+                mSurvivalBoxScale = 1f;
+                mTimeAttackBoxScale = 1f;
+            }
+
+            mSettings.TryGetValue("main_controller", out mTempController);
+
+            // Back or Shoot is level-checked and tested after Jump, so if both are held,
+            // "main_menu_screen" wins over the chosen mode.
+            bool[] mBackButtons = mControllers[mTempController].GetState();
+
+            if (true == (mBackButtons[(int)Buttons.Back] == true || mBackButtons[(int)Buttons.Shoot] == true))
+            {
+                mResources.GetSoundEffect(mSoundBack).Play();
+                mNewScreen = "main_menu_screen";
+            }
+
+            mLifeTimer2 += 1;
+            mLifeTimer += 1;
+        }
+
+        public override void Draw(SpriteBatch mSpriteBatch, Camera mCamera, ResourceLibrary mResources)
+        {
+            mSpriteBatch.GraphicsDevice.Clear(Color.White);
+
+            Vector2 mMPMiddle = new Vector2((float)mMultiPlayerBox.Width, (float)mMultiPlayerBox.Height) / 2f;
+            Vector2 mSurvivalMiddle = new Vector2((float)mSurvivalBox.Width, (float)mSurvivalBox.Height) / 2f;
+            Vector2 mTimeMiddle = new Vector2((float)mTimeAttackBox.Width, (float)mTimeAttackBox.Height) / 2f;
+
+            float mScale = .96f;
+
+            Vector2 mBackgroundMiddle = new Vector2((float)mBackground.Width, (float)mBackground.Height) / 2f;
+
+            // Drift of ±0.01 around screen centre; the two different rates keep the overlay from
+            // tracing a simple circle.
+            float mCosTimer = (float)Math.Sin(mLifeTimer2 * .03f) * .01f;
+            float mSinTimer = (float)Math.Cos(mLifeTimer2 * .043f) * .01f;
+
+            mCosTimer += .5f;
+            mSinTimer += .5f;
+
+            mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+            mCamera.DrawUI(mSpriteBatch, mBackground, new Vector2(.5f), Color.White, 0f, mBackgroundMiddle, Vector2.One, SpriteEffects.None);
+            // Second, larger, quarter-alpha copy of the background drifts over the first for a
+            // slow shimmer.
+            mCamera.DrawUI(mSpriteBatch, mBackground, new Vector2(mCosTimer, mSinTimer), new Color(255, 255, 255, 64), 0f, mBackgroundMiddle, new Vector2(1.1f), SpriteEffects.None);
+            mSpriteBatch.End();
+
+            // Brightness runs from 2/3 to 1: sin gives 0..0.5, flipped to 0.5..1, then 1 - x/3
+            // gives 0.667..0.833... e.g. sin=1 → 0.5 → 0.5 → 0.833; sin=-1 → 0 → 1 → 0.667.
+            float mOptionTimer = (float)(Math.Sin(mLifeTimer * .08f) / 4d) + .25f;
+
+            mOptionTimer = 1 - mOptionTimer;
+            mOptionTimer = 1 - (mOptionTimer / 3.0f);
+
+            byte mOptionByte = (byte)(mOptionTimer * 255f);
+            Color TempMulti = Color.Gray;
+            Color TempSurvival = Color.Gray;
+            Color TempTime = Color.Gray;
+
+            // Only the highlighted box gets the pulsing grey; the rest stay Color.Gray.
+            if (mSubOption == 0)
+            {
+                if (mCurrentOption == 0)
+                {
+                    TempMulti = new Color(mOptionByte, mOptionByte, mOptionByte, (byte)255);
+                }
+                else if (mCurrentOption == 1)
+                {
+                    TempSurvival = new Color(mOptionByte, mOptionByte, mOptionByte, (byte)255);
+                }
+                else if (mCurrentOption == 2)
+                {
+                    TempTime = new Color(mOptionByte, mOptionByte, mOptionByte, (byte)255);
+                }
+            }
+
+            mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+
+            // Tint and scale variables are crossed between boxes; the pairing here decides which
+            // box lights up for each option, so change them together.
+            mCamera.DrawUI(mSpriteBatch, mSurvivalBox, new Vector2(0.27f, 0.75f), TempTime, 0f, mSurvivalMiddle, new Vector2(mScale) * mMultiPlayerBoxScale, SpriteEffects.None);
+            mCamera.DrawUI(mSpriteBatch, mTimeAttackBox, new Vector2(0.73f, 0.5f), TempSurvival, 0f, mTimeMiddle, new Vector2(mScale) * mTimeAttackBoxScale, SpriteEffects.None);
+            mCamera.DrawUI(mSpriteBatch, mMultiPlayerBox, new Vector2(0.27f, 0.25f), TempMulti, 0f, mMPMiddle, new Vector2(mScale) * mSurvivalBoxScale, SpriteEffects.None);
+
+            // Drawn only when a gamer is set; mGamerProfile must be filled by then or this throws.
+            if (MenuScreen.gamer != null)
+            {
+                mCamera.DrawUI(mSpriteBatch, mGamerProfile.GamerPicture, new Vector2(0.85f, 0.1f), Color.White, 0f, new Vector2(), new Vector2(0.5f), SpriteEffects.None);
+            }
+
+            mSpriteBatch.End();
+        }
+    }
+}
