@@ -5,6 +5,7 @@ using Microsoft.Xna.Framework.Graphics;
 
 using KittyRun.Engine;
 using KittyRun.Engine.LevelGeometry;
+using LevelGeometry = KittyRun.Engine.LevelGeometry;
 
 namespace KittyRun
 {
@@ -110,7 +111,7 @@ namespace KittyRun
         /// <param name="mResources">The resource library</param>
         public override void Draw(SpriteBatch mSpriteBatch, float mZoomModify, Camera mCamera, ResourceLibrary mResources)
         {
-            Color mColor = new Color(255, 255, 255, (Byte)(255f * mAlpha));
+            Color mColor = new Color((byte)255, (byte)255, (byte)255, (Byte)(255f * mAlpha));
             Animation mAppearanceAnimation = mResources.GetAnimation(mAnimationNames[0]);
             SpriteEffects mEffects = SpriteEffects.None; 
             // The sprite is flipped while moving right, since X is growing.

@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.Net;
 using KittyRun.Engine;
 using KittyRun.Engine.LevelGeometry;
 
@@ -143,7 +142,7 @@ namespace KittyRun
         public override void Draw(SpriteBatch mSpriteBatch, float mZoomModify, Camera mCamera,
             ResourceLibrary mResources)
         {
-            Color mColor = new Color(255, 255, 255, (byte)(255.0f * mAlpha));
+            Color mColor = new Color((byte)255, (byte)255, (byte)255, (byte)(255.0f * mAlpha));
 
             Animation mAnimationPointer = mResources.GetAnimation(mAnimationNames[0]);
 

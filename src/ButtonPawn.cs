@@ -104,7 +104,7 @@ namespace KittyRun
 
         public override void Draw(SpriteBatch mSpriteBatch, float mZoomModify, Camera mCamera, ResourceLibrary mResources)
         {
-            Color mDrawColor = new Color(255, 255, 255, (byte)(255 * mAlpha));
+            Color mDrawColor = new Color((byte)255, (byte)255, (byte)255, (byte)(255 * mAlpha));
             Animation mAnimation = mResources.GetAnimation(mAnimationNames[0]);
             SpriteEffects mSpriteEffects = SpriteEffects.None;
             float mScale = 0.75f;
@@ -117,7 +117,7 @@ namespace KittyRun
             }
             // This draw color ignores mAlpha, so fading does not show on screen even though the
             // dead test depends on it.
-            mAnimation.Draw(mSpriteBatch, mBodyGeometry.Position, mSpriteEffects, mMainAnimationCounter, mBodyGeometry.Scale * mScale, 0.0f, new Color(255, 255, 255, mA), mZoomModify, mCamera, mResources);
+            mAnimation.Draw(mSpriteBatch, mBodyGeometry.Position, mSpriteEffects, mMainAnimationCounter, mBodyGeometry.Scale * mScale, 0.0f, new Color((byte)255, (byte)255, (byte)255, mA), mZoomModify, mCamera, mResources);
 
             base.Draw(mSpriteBatch, mZoomModify, mCamera, mResources);
         }

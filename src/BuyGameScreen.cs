@@ -117,8 +117,8 @@ namespace KittyRun
 
             // Only a fresh press counts (down now, up last frame), so holding a direction moves
             // the highlight one step rather than once per frame.
-            if (mButtons[(int)ControlManager.KEYS.DOWN] &&
-                mLastButtons[(int)ControlManager.KEYS.DOWN] == false)
+            if (mButtons[(int)Buttons.Down] &&
+                mLastButtons[(int)Buttons.Down] == false)
             {
                 // Restarting the timer starts the highlight pulse at its largest scale on the
                 // newly selected option.
@@ -126,8 +126,8 @@ namespace KittyRun
                 mCurrentOption++;
                 mResources.GetSoundEffect(mSoundClick).Play();
             }
-            else if (mButtons[(int)ControlManager.KEYS.UP] &&
-                mLastButtons[(int)ControlManager.KEYS.UP] == false)
+            else if (mButtons[(int)Buttons.Up] &&
+                mLastButtons[(int)Buttons.Up] == false)
             {
                 mTimer = 0.0f;
                 mCurrentOption--;
@@ -190,7 +190,7 @@ namespace KittyRun
 
             // Reads Start as held, not as a fresh press, so holding it acts on every frame it is
             // down.
-            if (mButtons[(int)ControlManager.KEYS.START])
+            if (mButtons[(int)Buttons.Start])
             {
                 // The sign-in check reads gamer before the null test on the next line, so this
                 // branch needs a non-null gamer.
@@ -221,8 +221,8 @@ namespace KittyRun
             // returns to the menu.
             bool[] mCurrentButtons = mControllers[mPlayerNumber].GetState();
 
-            if (mCurrentButtons[(int)ControlManager.KEYS.X]
-                || mCurrentButtons[(int)ControlManager.KEYS.B])
+            if (mCurrentButtons[(int)Buttons.Attack]
+                || mCurrentButtons[(int)Buttons.Shoot])
             {
                 mResources.GetSoundEffect(mSoundBack).Play();
                 mNewScreen = "main_menu_screen";
@@ -260,18 +260,18 @@ namespace KittyRun
             // Two passes over the same background: a full sky-blue layer, then a larger,
             // translucent (alpha 64) layer that drifts.
             mCamera.DrawUI(mSpriteBatch, mBackground, new Vector2(0.5f),
-                Color.SkyBlue, 0.0f, mOrigin);
+                Color.SkyBlue, 0.0f, mOrigin, Vector2.One, SpriteEffects.None);
 
             mCamera.DrawUI(mSpriteBatch, mBackground, new Vector2(mTime, mTime2),
-                new Color(255, 255, 255, 64), 0.0f, mOrigin, new Vector2(1.1f));
+                new Color(255, 255, 255, 64), 0.0f, mOrigin, new Vector2(1.1f), SpriteEffects.None);
 
             mCamera.DrawUI(mSpriteBatch, mBoxArt, new Vector2(0.5f, 0.4f),
-                Color.White, 0.0f, mOrigin7, new Vector2(0.5f));
+                Color.White, 0.0f, mOrigin7, new Vector2(0.5f), SpriteEffects.None);
 
             if (mCanBuy)
             {
                 mCamera.DrawUI(mSpriteBatch, mPlayText, new Vector2(0.5f, 0.75f),
-                    mTextColor0, 0.0f, mOrigin3, new Vector2(mTextScale0));
+                    mTextColor0, 0.0f, mOrigin3, new Vector2(mTextScale0), SpriteEffects.None);
             }
             else
             {
@@ -284,12 +284,12 @@ namespace KittyRun
             }
 
             mCamera.DrawUI(mSpriteBatch, mExitText, new Vector2(0.5f, 0.82f),
-                mTextColor1, 0.0f, mOrigin6, new Vector2(mTextScale1));
+                mTextColor1, 0.0f, mOrigin6, new Vector2(mTextScale1), SpriteEffects.None);
 
             // mGamerProfile is expected to be loaded whenever gamer is non-null.
             if (gamer != null)            
                 mCamera.DrawUI(mSpriteBatch, mGamerProfile.GamerPicture, new Vector2(0.85f, 0.10f),
-                    Color.White, 0.0f, new Vector2(0.0f), new Vector2(0.5f));
+                    Color.White, 0.0f, new Vector2(0.0f), new Vector2(0.5f), SpriteEffects.None);
 
             mSpriteBatch.End();
         }

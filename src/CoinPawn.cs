@@ -108,7 +108,7 @@ namespace KittyRun
 
         public override void Draw(SpriteBatch mSpriteBatch, float mZoomModify, Camera mCamera, ResourceLibrary mResources)
         {
-            Color mStandColor = new Color(255, 255, 255, (byte)(255 * mAlpha));
+            Color mStandColor = new Color((byte)255, (byte)255, (byte)255, (byte)(255 * mAlpha));
             Animation mStandAnimation = mResources.GetAnimation(mAnimationNames[0]);
             SpriteEffects mAnimationEffect = SpriteEffects.None;
 

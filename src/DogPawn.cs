@@ -55,7 +55,7 @@ namespace KittyRun
             Single mOpacity = (Byte)(255f * mAlpha);
 
             // The two factors together shrink the sprite to about 0.304 of the body scale.
-            mAppearanceAnimation.Draw(mSpriteBatch, mBodyGeometry.Position, mEffect, mMainAnimationCounter, mBodyGeometry.Scale * 0.375f * .810f, 0, new Color(255, 255, 255, (Byte)mOpacity), mZoomModify, mCamera, mResources);
+            mAppearanceAnimation.Draw(mSpriteBatch, mBodyGeometry.Position, mEffect, mMainAnimationCounter, mBodyGeometry.Scale * 0.375f * .810f, 0, new Color((byte)255, (byte)255, (byte)255, (Byte)mOpacity), mZoomModify, mCamera, mResources);
 
             // The power-up name is matched with this exact spelling.
             if (mPowerUp == "sheild")

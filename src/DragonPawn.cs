@@ -5,6 +5,7 @@ using Microsoft.Xna.Framework.Graphics;
 
 using KittyRun.Engine;
 using KittyRun.Engine.LevelGeometry;
+using LevelGeometry = KittyRun.Engine.LevelGeometry;
 
 namespace KittyRun
 {
@@ -144,7 +145,7 @@ namespace KittyRun
         /// <param name="mResources">The resource library</param>
         public override void Draw(SpriteBatch mSpriteBatch, float mZoomModify, Camera mCamera, ResourceLibrary mResources)
         {
-            Color mColor = new Color(255, 255, 255, (Byte)(255f * mAlpha));
+            Color mColor = new Color((byte)255, (byte)255, (byte)255, (Byte)(255f * mAlpha));
             // Index 0 is dragon_idle and 1 is dragon_attack, matching the AddAnimation order in
             // the constructor; other states draw idle.
             int mCurrentAnimationID = 0;

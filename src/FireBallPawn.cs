@@ -100,7 +100,7 @@ namespace KittyRun
             mInvForce.Normalize();
             float mAngle = (float)Math.Atan2(mInvForce.Y, mInvForce.X);
 
-            Color mStandColor = new Color(255, 255, 255, (byte)(255 * mAlpha));
+            Color mStandColor = new Color((byte)255, (byte)255, (byte)255, (byte)(255 * mAlpha));
             Animation mStandAnimation = mResources.GetAnimation(mAnimationNames[0]);
             SpriteEffects mAnimationEffect = SpriteEffects.None;
 

@@ -148,7 +148,7 @@ namespace KittyRun
 			bool[] CurrentButtons = mControllers[mMainController].GetState();
 
 			// Click? Change screens.
-			if (CurrentButtons[(int)Button.Start])
+			if (CurrentButtons[(int)Buttons.Start])
 			{
 				// Play sound
 				mResources.GetSoundEffect(mSoundSelect).Play();

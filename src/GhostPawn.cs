@@ -88,7 +88,7 @@ namespace KittyRun
             Vector2 mDirection = -this.mForce;
             mDirection.Normalize();
             float mAngle = (float)Math.Atan2((Double)mDirection.Y, (Double)mDirection.X);
-            Color mDrawColor = new Color(255, 255, 255, (byte)(255 * mAlpha));
+            Color mDrawColor = new Color((byte)255, (byte)255, (byte)255, (byte)(255 * mAlpha));
             Animation mAnimation = mResources.GetAnimation(mAnimationNames[0]);
             SpriteEffects mSpriteEffects = SpriteEffects.None;
 

@@ -100,7 +100,7 @@ namespace KittyRun
 
         public override void Draw(SpriteBatch mSpriteBatch, float mZoomModify, Camera mCamera, ResourceLibrary mResources)
         {
-            Color mDrawColor = new Color(255, 255, 255, (byte)(255 * mAlpha));
+            Color mDrawColor = new Color((byte)255, (byte)255, (byte)255, (byte)(255 * mAlpha));
             Animation mAnimation = mResources.GetAnimation(mAnimationNames[0]);
             SpriteEffects mSpriteEffects = SpriteEffects.None;
             mAnimation.Draw(mSpriteBatch, mBodyGeometry.Position, mSpriteEffects, mMainAnimationCounter, mBodyGeometry.Scale, 0.0f, mDrawColor, mZoomModify, mCamera, mResources);

@@ -141,8 +141,8 @@ namespace KittyRun
             bool[] mButtons = mControllers[mController].GetState();
             // Any of the three buttons exits; this reads the raw current state, so a held button
             // also counts.
-            if (mButtons[(int)VariableControllablePawn.Buttons.Back] || mButtons[(int)VariableControllablePawn.Buttons.Start] 
-                || mButtons[(int)VariableControllablePawn.Buttons.Jump])
+            if (mButtons[(int)Buttons.Back] || mButtons[(int)Buttons.Start] 
+                || mButtons[(int)Buttons.Jump])
             {
                 mResources.GetSoundEffect(mSoundBack).Play();
                 mNewScreen = "level_select_screen";

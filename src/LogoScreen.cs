@@ -146,7 +146,7 @@ namespace KittyRun
 
 			// Draw the logo
 			mCamera.DrawUI(mSpriteBatch, mTitle, new Vector2(0.5f, 0.43f),
-				new Color(255, 255, 255, mAlpha), 0, mLogoOrigin, new Vector2(mLogoScale), SpriteEffects.None);
+				new Color((byte)255, (byte)255, (byte)255, mAlpha), 0, mLogoOrigin, new Vector2(mLogoScale), SpriteEffects.None);
 
 			// Stop drawing
 			mSpriteBatch.End();
@@ -157,6 +157,15 @@ namespace KittyRun
 		/// </summary>
 		class LogoMovie : Movie
 		{
+			/// <summary>
+			/// The movie's layers.
+			/// </summary>
+			public enum mAlphaChoice
+			{
+				Alpha = 0,
+				Scale = 1
+			}
+
 			public LogoMovie() : base(180)
 			{
 				//here is where we will control the fade efect

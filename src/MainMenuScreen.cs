@@ -244,7 +244,7 @@ namespace KittyRun
 			mButtons = mControllers[mMainController].GetState();
 
 			//check to make sure we pressed the screen
-			if (mButtons[(int)Button.Down] && !mLastButtons[(int)Button.Down])
+			if (mButtons[(int)Buttons.Down] && !mLastButtons[(int)Buttons.Down])
 			{
 				// Reset timer
 				mTimer = 0;
@@ -254,7 +254,7 @@ namespace KittyRun
 				// Play sound...
 				mResources.GetSoundEffect(mSoundClick).Play();
 			}
-			else if (mButtons[(int)Button.Up] && !mLastButtons[(int)Button.Up])
+			else if (mButtons[(int)Buttons.Up] && !mLastButtons[(int)Buttons.Up])
 			{
 				// Reset timer
 				mTimer = 0;
@@ -328,7 +328,7 @@ namespace KittyRun
 			}
 
 			// Check for main menu selection...
-			if (mButtons[(int)Button.Start])
+			if (mButtons[(int)Buttons.Start])
 			{
 				// Play sound...
 				mResources.GetSoundEffect(mSoundSelect).Play();

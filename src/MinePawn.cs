@@ -5,6 +5,7 @@ using Microsoft.Xna.Framework.Graphics;
 
 using KittyRun.Engine;
 using KittyRun.Engine.LevelGeometry;
+using LevelGeometry = KittyRun.Engine.LevelGeometry;
 
 namespace KittyRun
 {
@@ -144,7 +145,7 @@ namespace KittyRun
         public override void Draw(SpriteBatch mSpriteBatch, float mZoomModify, Camera mCamera, ResourceLibrary mResources)
         {
             // Alpha is scaled from 0..1 into the 0..255 color channel, e.g. 0.5 gives 127.
-            Color mColor = new Color(255, 255, 255, (Byte)(255f * mAlpha));
+            Color mColor = new Color((byte)255, (byte)255, (byte)255, (Byte)(255f * mAlpha));
             Animation mAppearanceAnimation = mResources.GetAnimation(mAnimationNames[0]);
             SpriteEffects mEffect;
 

@@ -101,12 +101,12 @@ namespace KittyRun {
 
             // Left and right act only on a press edge, compared with the last state, so holding a
             // direction moves one step. Left wins if both are pressed.
-            if (mButtons[(int)CONTROLS.MOVE_LEFT] && !mLastButtons[(int)CONTROLS.MOVE_LEFT]) {
+            if (mButtons[(int)Buttons.Left] && !mLastButtons[(int)Buttons.Left]) {
                 mSubOption = 0;
                 mCurrentOption--;
                 mResources.GetSoundEffect(mSoundClick).Play();
             }
-            else if (mButtons[(int)CONTROLS.MOVE_RIGHT] && !mLastButtons[(int)CONTROLS.MOVE_RIGHT]) {
+            else if (mButtons[(int)Buttons.Right] && !mLastButtons[(int)Buttons.Right]) {
                 mSubOption = 0;
                 mCurrentOption++;
                 mResources.GetSoundEffect(mSoundClick).Play();
@@ -123,7 +123,7 @@ namespace KittyRun {
             }
             // Jump is tested as held, not as a press, so a jump still held from the previous
             // screen picks a level straight away.
-            if (mButtons[(int)CONTROLS.JUMP]) {
+            if (mButtons[(int)Buttons.Jump]) {
                 mResources.GetSoundEffect(mSoundSelect).Play();
                 // The level index also chooses the score board, so the level order here must match
                 // the score board order.
@@ -176,8 +176,8 @@ namespace KittyRun {
 
             // Back is checked after the selection, so pressing grab or pause along with jump still
             // returns to mode selection and overrides the start.
-            if (mCurrentButtons[(int)CONTROLS.GRAB] ||
-                mCurrentButtons[(int)CONTROLS.PAUSE]) {
+            if (mCurrentButtons[(int)Buttons.Shoot] ||
+                mCurrentButtons[(int)Buttons.Back]) {
                 mResources.GetSoundEffect(mSoundBack).Play();
                 mNewScreen = "game_mode_screen";
             }

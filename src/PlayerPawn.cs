@@ -14,6 +14,17 @@ namespace KittyRun
     /// </summary>
     abstract class PlayerPawn : ControllablePawn
     {
+        /// <summary>
+        /// The pets in the order of the select screens and the HUD.
+        /// </summary>
+        public enum PawnType
+        {
+            Kitty = 0,
+            Doggy = 1,
+            Bunny = 2,
+            Lizard = 3
+        }
+
         bool mLastOnFloor;
         bool mOnFloor;
         protected bool mFaceRight = true;
@@ -166,7 +177,7 @@ namespace KittyRun
                 mPowerUp = "";
             }
 
-            if (mButtonsState[(int)InputButtons.B0] == true || mButtonsState[(int)InputButtons.B1] == true || mButtonsState[(int)InputButtons.Left] == true || mButtonsState[(int)InputButtons.Right] == true || mButtonsState[(int)InputButtons.Up] == true)
+            if (mButtonsState[(int)Buttons.Up] == true || mButtonsState[(int)Buttons.Jump] == true || mButtonsState[(int)Buttons.Left] == true || mButtonsState[(int)Buttons.Right] == true || mButtonsState[(int)Buttons.Down] == true)
             {
                 mTimerActive = true;
             }
@@ -207,7 +218,7 @@ namespace KittyRun
             // pawn is off the floor and not climbing.
             if (State != "dead")
             {
-                if (mTriggerType == "ladder" && mButtonsState[(int)InputButtons.B0] == true && mChange.Y < 0.1f)
+                if (mTriggerType == "ladder" && mButtonsState[(int)Buttons.Up] == true && mChange.Y < 0.1f)
                 {
                     State = "climb";
                 }
@@ -267,13 +278,13 @@ namespace KittyRun
                     mRunForce = mRunForce * 2.5f;
                 }
 
-                if (mButtonsState[(int)InputButtons.Left] == true)
+                if (mButtonsState[(int)Buttons.Left] == true)
                 {
                     mForce -= mRight * mRunForce;
                     mMoving = true;
                     mFaceRight = false;
                 }
-                if (mButtonsState[(int)InputButtons.Right] == true)
+                if (mButtonsState[(int)Buttons.Right] == true)
                 {
                     mForce += mRight * mRunForce;
                     mMoving = true;
@@ -282,7 +293,7 @@ namespace KittyRun
 
                 // Jumping needs both contact and floor, so the pawn cannot jump from walls or in
                 // mid-air.
-                if (mButtonsState[(int)InputButtons.B1] == true && mCollisionTest == true && mOnFloor == true)
+                if (mButtonsState[(int)Buttons.Jump] == true && mCollisionTest == true && mOnFloor == true)
                 {
                     Vector2 mPosition = mBodyGeometry.Position;
                     Vector2 mLastPosition = mBodyGeometry.LastPosition;
@@ -386,23 +397,23 @@ namespace KittyRun
 
                 // Climbing moves the position directly, 2 units per frame or 5 with speed, not
                 // through forces.
-                if (mButtonsState[(int)InputButtons.Left])
+                if (mButtonsState[(int)Buttons.Left])
                 {
                     mBodyGeometry.Position += new Vector2(-mClimbForce, 0);
                     mMoving = true;
                 }
-                if (mButtonsState[(int)InputButtons.Right])
+                if (mButtonsState[(int)Buttons.Right])
                 {
                     mBodyGeometry.Position += new Vector2(mClimbForce, 0);
                     mMoving = true;
                 }
-                // B0 moves toward negative Y and Up toward positive Y, as the code stands.
-                if (mButtonsState[(int)InputButtons.B0] && !mSolid)
+                // Up climbs toward negative Y (up the screen) and Down toward positive Y.
+                if (mButtonsState[(int)Buttons.Up] && !mSolid)
                 {
                     mBodyGeometry.Position += new Vector2(0, -mClimbForce);
                     mMoving = true;
                 }
-                if (mButtonsState[(int)InputButtons.Up])
+                if (mButtonsState[(int)Buttons.Down])
                 {
                     mBodyGeometry.Position += new Vector2(0, mClimbForce);
                     mMoving = true;
@@ -410,7 +421,7 @@ namespace KittyRun
 
                 // Jumping off a ladder leaves climb, cancels vertical carry-over and applies the
                 // same impulse as a floor jump.
-                if (mButtonsState[(int)InputButtons.B1] == true)
+                if (mButtonsState[(int)Buttons.Jump] == true)
                 {
                     State = "walk";
                     Vector2 mPosition = mBodyGeometry.Position;
@@ -438,7 +449,7 @@ namespace KittyRun
                 // frame off the floor does not flash the jump animation.
                 if (mOnFloor == true || mLastOnFloor == true)
                 {
-                    if (mButtonsState[(int)InputButtons.Left] == true || mButtonsState[(int)InputButtons.Right] == true)
+                    if (mButtonsState[(int)Buttons.Left] == true || mButtonsState[(int)Buttons.Right] == true)
                     {
                         SetAnimation(0);
                     }

@@ -267,17 +267,17 @@ namespace KittyRun
                     mPortraitAlpha = 255;
                 }
 
-                Color mPortraitColor = new Color(255, 255, 255, mPortraitAlpha);
+                Color mPortraitColor = new Color((byte)255, (byte)255, (byte)255, mPortraitAlpha);
 
                 if (CheckPortraitSelected(mCurrentPortrait[i], i))
                 {
                     // Shown at one third alpha when another player has already confirmed this pet.
-                    mPortraitColor = new Color(255, 255, 255, (byte)(mPortraitAlpha / 3));
+                    mPortraitColor = new Color((byte)255, (byte)255, (byte)255, (byte)(mPortraitAlpha / 3));
                 }
                 else if(mPlayersSelected[i])
                 {
                     // Greyed out once this player has confirmed.
-                    mPortraitColor = new Color(128, 128, 128, mPortraitAlpha);
+                    mPortraitColor = new Color((byte)128, (byte)128, (byte)128, mPortraitAlpha);
                 }
 
                 mCamera.DrawUI(mSpriteBatch, mPortrait[mPortraitID], mBoxPositions[i] + new Vector2(0f, -0.028f + mPortraitMove), mPortraitColor, 0, mPortraitHalf, new Vector2(0.65f), SpriteEffects.None);

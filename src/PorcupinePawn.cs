@@ -139,7 +139,7 @@ namespace KittyRun
 
         public override void Draw(SpriteBatch mSpriteBatch, float mZoomModify, Camera mCamera, ResourceLibrary mResources)
 		{
-            Color c = new Color(255, 255, 255, (byte)(255 * mAlpha));
+            Color c = new Color((byte)255, (byte)255, (byte)255, (byte)(255 * mAlpha));
             Animation mMainAnimation = mResources.GetAnimation(mAnimationNames[0]);
             SpriteEffects seFlip = SpriteEffects.None;
 

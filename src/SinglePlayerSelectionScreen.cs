@@ -110,11 +110,11 @@ namespace KittyRun
             {
                 if (!mPlayersSelected[0])
                 {
-                    if (mState[(int)MenuAction.Right])
+                    if (mState[(int)Buttons.Right])
                     {
                         // Acting only on the frame the press starts keeps a held stick from
                         // cycling through every portrait.
-                        if (!mLastState[(int)MenuAction.Right])
+                        if (!mLastState[(int)Buttons.Right])
                         {
                             // Restarting the timer and the movie lets each switch replay the
                             // slide-in.
@@ -124,9 +124,9 @@ namespace KittyRun
                             mResources.GetSoundEffect(mSoundClick).Play();
                         }
                     }
-                    else if (mState[(int)MenuAction.Left])
+                    else if (mState[(int)Buttons.Left])
                     {
-                        if (!mLastState[(int)MenuAction.Left])
+                        if (!mLastState[(int)Buttons.Left])
                         {
                             mLifeTimer = 0;
                             mCurrentPortrait[0]--;
@@ -143,7 +143,7 @@ namespace KittyRun
 
                     // The current state is checked with no edge test, so Green confirms right
                     // away, even while it is held.
-                    if (mState[(int)MenuAction.Green])
+                    if (mState[(int)Buttons.Jump])
                      {
                          mResources.GetSoundEffect(mSoundSelect).Play();
                          mPlayersSelected[0] = true;
@@ -197,7 +197,7 @@ namespace KittyRun
             // The back check runs after the start check, so if both fire on the same frame, the
             // back target overwrites "start_game".
             bool[] values = mControllers[mControllerID].GetState();
-            if (values[(int)MenuAction.Yellow] || values[(int)MenuAction.Red])
+            if (values[(int)Buttons.Back] || values[(int)Buttons.Shoot])
             {
                 mResources.GetSoundEffect(mSoundBack).Play();
 
@@ -261,13 +261,13 @@ namespace KittyRun
                 }
 
 
-                Color mColor = new Color(255, 255, 255, mAlpha);
+                Color mColor = new Color((byte)255, (byte)255, (byte)255, mAlpha);
                 // If another player has locked in this same animal, the portrait is drawn at a
                 // third of the alpha. A player's own confirmed choice is greyed instead.
                 if (CheckPortraitSelected(mCurrentPortrait[i], i))
-                    mColor = new Color(255, 255, 255, (byte)(mAlpha / 3));
+                    mColor = new Color((byte)255, (byte)255, (byte)255, (byte)(mAlpha / 3));
                 else if (mPlayersSelected[i])
-                    mColor = new Color(128, 128, 128, mAlpha);
+                    mColor = new Color((byte)128, (byte)128, (byte)128, mAlpha);
 
                 // Index 0 is the sign-in placeholder and is not drawn over the box.
                 if (id != 0)

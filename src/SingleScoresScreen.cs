@@ -77,8 +77,8 @@ namespace KittyRun {
             }
             // These are held states, not presses, so a button still held when the screen opens
             // leaves at once on the first update.
-            if (mButtons[(int)CONTROLS.JUMP] ||
-               mButtons[(int)CONTROLS.PAUSE]) {
+            if (mButtons[(int)Buttons.Jump] ||
+               mButtons[(int)Buttons.Back]) {
 
                 // A new high score sends the player to the high score list; otherwise back to mode
                 // selection.

@@ -24,7 +24,7 @@ namespace KittyRun
             AddAnimation("spikes");
             mOriginalPosition = mPosition;
             mBodyGeometry = new Block(mPosition, new Vector2(180, 110), 0.5f);
-            mBodyType = BodyType.Static;
+            mBodyType = 1;
             mFixed = true;
         }
 
@@ -68,7 +68,7 @@ namespace KittyRun
 
         public override void Draw(SpriteBatch mSpriteBatch, float mZoomModify, Camera mCamera, ResourceLibrary mResources)
 		{
-            Color c = new Color(255, 255, 255, (byte)(255 * mAlpha));
+            Color c = new Color((byte)255, (byte)255, (byte)255, (byte)(255 * mAlpha));
             Animation mMainAnimation = mResources.GetAnimation(mAnimationNames[0]);
             SpriteEffects seFlip = SpriteEffects.None;
 

@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.Net;
 using KittyRun.Engine;
 using KittyRun.Engine.LevelGeometry;
 
@@ -79,17 +78,17 @@ namespace KittyRun
                 this.mResources = mResources;
                 this.mSoundID = mSoundID;
 
-                AddFunction("woosh", 0);
+                AddFunction("woosh", 0, 0);
                 // The empty function at the next frame follows each woosh, presumably so the sound
                 // fires only once.
-                AddFunction("", 1);
-                AddScalar(0.0f, 1.0f, 0, 20, 2.0f);
+                AddFunction("", 1, 0);
+                AddScalar(0.0f, 1.0f, 0, 20, 2.0f, 0);
               
-                AddScalar(1.0f, 1.0f, 20, 60, 2.0f);
+                AddScalar(1.0f, 1.0f, 20, 60, 2.0f, 0);
                 
-                AddFunction("woosh", 60);
-                AddFunction("", 61);
-                AddScalar(1.0f, 0.0f, 60, 80, -2.0f);
+                AddFunction("woosh", 60, 0);
+                AddFunction("", 61, 0);
+                AddScalar(1.0f, 0.0f, 60, 80, -2.0f, 0);
 
             }
 
@@ -202,7 +201,7 @@ namespace KittyRun
         public override void Draw(SpriteBatch mSpriteBatch, float mZoomModify, Camera mCamera,
             ResourceLibrary mResources)
         {
-            Color mColor = new Color(255, 255, 255, (byte)(255.0f * mAlpha));
+            Color mColor = new Color((byte)255, (byte)255, (byte)255, (byte)(255.0f * mAlpha));
 
             Animation mAnimationPointer = mResources.GetAnimation(mAnimationNames[0]); ;
 

@@ -64,7 +64,7 @@ namespace KittyRun
             Boolean[] mControllState = mControllers[mMainController].GetState();
 
             // Either A or Start moves to the main menu, and only the main controller is read.
-            if (mControllState[(Int32)Controls.Abutton] == true || mControllState[(Int32)Controls.Start] == true)
+            if (mControllState[(Int32)Buttons.Jump] == true || mControllState[(Int32)Buttons.Start] == true)
                 mNewScreen = "main_menu_screen";
 
             mLifeTimer++;

@@ -359,8 +359,8 @@ namespace KittyRun.Engine
             for (int i = 0; i < mRenderTargetCount; i++)
             {
                 RenderTarget2D target = new RenderTarget2D(mGraphics,
-                                        mScreenWidth, mScreenHeight, 1,
-                                        SurfaceFormat.Color);
+                                        mScreenWidth, mScreenHeight, false,
+                                        SurfaceFormat.Color, DepthFormat.None);
 
                 mRenderTargetData.Add(target);
             }
