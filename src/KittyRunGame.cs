@@ -303,13 +303,8 @@ namespace KittyRun
             mSettings["resources_enabled"] = 1;
             // Clearing the request first stops the next Update from starting a second load.
             mSettings["load_content"] = 0;
-            // The flag has to be set before the thread starts, otherwise RedrawScreen could see
-            // false and exit without drawing anything.
-            loading = true;
-            Thread new_thread = new Thread(new ThreadStart(RedrawScreen));
-            new_thread.Start();
-            // Loading runs on the game thread while the helper thread keeps redrawing, so the
-            // screen does not freeze during a long load.
+            // Loading runs on the game thread, where all graphics calls must be made; the loading
+            // screen drawn by the last frame stays up until it is done.
             mResources.LoadResources();
             AudioManager.LoadContent(); 
             // Every consumer takes its textures and sounds from the library only after it has been
@@ -317,21 +312,6 @@ namespace KittyRun
             mWorld.GetResources(mResources);
             mMenus.GetResources(mResources);
             GameLogic.GetResources(mResources);
-            loading = false;
-            // Waiting for the redraw thread means no second Draw call is still running when normal
-            // updates resume.
-            new_thread.Join();
-        }
-        private static bool loading = false;
-
-        private void RedrawScreen() {
-            while (loading) {
-                // Draw is called by hand because the game loop is blocked inside RefreshContent;
-                // the sleep of 41 ms gives roughly 24 frames per second.
-                Draw(new GameTime());
-                mGraphics.GraphicsDevice.Present();
-                Thread.Sleep(41);
-            }
         }
 
 

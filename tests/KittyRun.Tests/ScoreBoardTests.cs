@@ -35,6 +35,7 @@ namespace KittyRun.Tests
     {
         readonly string mHome = Path.Combine(Path.GetTempPath(), "kittyrun-home-" + Guid.NewGuid());
         readonly string mOldHome = Environment.GetEnvironmentVariable("HOME");
+        readonly StorageDeviceManager mOldManager = KittyRunGame.mStorageManager;
         readonly Dictionary<string, int> mSettings = new Dictionary<string, int> { { "main_controller", 0 } };
 
         public ScoreBoardManagerTests()
@@ -50,6 +51,7 @@ namespace KittyRun.Tests
         public void Dispose()
         {
             Guide.SimulateTrialMode = true;
+            KittyRunGame.mStorageManager = mOldManager;
             Environment.SetEnvironmentVariable("HOME", mOldHome);
             Directory.Delete(mHome, true);
         }
