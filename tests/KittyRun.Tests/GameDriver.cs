@@ -20,6 +20,10 @@ namespace KittyRun.Tests
 
         static GameDriver()
         {
+            // Lap times are saved under the home folder: keep the tests' own apart.
+            Home = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "kittyrun-game-" + Guid.NewGuid());
+            System.IO.Directory.CreateDirectory(Home);
+            Environment.SetEnvironmentVariable("HOME", Home);
             Thread thread = new Thread(() => { foreach (Action work in mWork.GetConsumingEnumerable()) work(); });
             thread.IsBackground = true;
             thread.Start();
@@ -55,6 +59,8 @@ namespace KittyRun.Tests
             }
             error?.Throw();
         }
+
+        public static string Home { get; private set; }
 
         public static int BootFrames { get; private set; }
 
@@ -124,6 +130,16 @@ namespace KittyRun.Tests
         public static bool Fading(this KittyRunGame game)
         {
             return Field<Movie>(game.Menus(), "mFadeInOutMovie").IsPlaying;
+        }
+
+        /// <summary>
+        /// Presses Down until the screen's mCurrentOption is the one asked for.
+        /// </summary>
+        public static void Choose(this KittyRunGame game, int option)
+        {
+            for (int i = 0; i < 8 && Field<int>(game.Screen(), "mCurrentOption") != option; i++)
+                game.Press(Keys.Down);
+            Xunit.Assert.Equal(option, Field<int>(game.Screen(), "mCurrentOption"));
         }
 
         /// <summary>
