@@ -779,7 +779,7 @@ namespace KittyRun
             }
             // mAlpha is expected to stay in [0, 1]. Above 1, this byte cast wraps around.
             byte mA = (byte)(255 * mAlpha);
-            mAnim.Draw(mSpriteBatch, mBodyGeometry.Position, mSpriteEffects, mMainAnimationCounter, 0.375f * mBodyGeometry.Scale, 0, new Color((float)255, (float)255, (float)255, (float)mA), mZoomModify, mCamera, mResources);
+            mAnim.Draw(mSpriteBatch, mBodyGeometry.Position, mSpriteEffects, mMainAnimationCounter, 0.375f * mBodyGeometry.Scale, 0, new Color((byte)255, (byte)255, (byte)255, mA), mZoomModify, mCamera, mResources);
 
             if (mPowerUp == "sheild")
             {

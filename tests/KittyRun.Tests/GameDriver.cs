@@ -112,6 +112,20 @@ namespace KittyRun.Tests
             throw new MissingFieldException(target.GetType().Name, name);
         }
 
+        public static void Set(object target, string name, object value)
+        {
+            for (Type type = target.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+                if (field != null)
+                {
+                    field.SetValue(target, value);
+                    return;
+                }
+            }
+            throw new MissingFieldException(target.GetType().Name, name);
+        }
+
         public static MenuManager Menus(this KittyRunGame game)
         {
             return Field<MenuManager>(game, "mMenus");
@@ -125,6 +139,29 @@ namespace KittyRun.Tests
         public static MenuScreen Screen(this KittyRunGame game)
         {
             return Field<MenuScreen>(game.Menus(), "mCurrentScreen");
+        }
+
+        public static Level Level(this KittyRunGame game)
+        {
+            World world = Field<World>(game, "mWorld");
+            return Field<List<Level>>(world, "mLevels")[Field<int>(world, "mCurrentLevel")];
+        }
+
+        public static List<Pawn> Pawns(this KittyRunGame game)
+        {
+            return Field<List<Pawn>>(game.Level(), "mLocalPawns");
+        }
+
+        /// <summary>
+        /// Runs frames until the menus show again, at most the given number.
+        /// </summary>
+        public static void PlayUntilMenu(this KittyRunGame game, int limit)
+        {
+            for (int i = 0; i < limit && !game.Menus().Show; i++)
+                game.RunOneFrame();
+            for (int i = 0; i < 200 && Fading(game); i++)
+                game.RunOneFrame();
+            game.Frames(5);
         }
 
         public static bool Fading(this KittyRunGame game)

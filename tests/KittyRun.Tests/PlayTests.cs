@@ -1,0 +1,255 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using KittyRun.Engine;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Media;
+using Xunit;
+
+namespace KittyRun.Tests
+{
+    public class PlayTests
+    {
+        [Fact]
+        public void MultiplayerRunsFromLevelSelectThroughPlayToTheResults()
+        {
+            GameDriver.Run(game =>
+            {
+                game.Open("game_mode_screen");
+                game.Choose(0);
+                game.Press(Keys.RightControl);
+                Assert.IsType<MultiLevelSelectScreen>(game.Screen());
+
+                game.Choose(0);
+                game.Press(Keys.Right);
+                game.Press(Keys.RightControl);
+                Assert.IsType<PlayerSelectionScreen>(game.Screen());
+                Assert.Equal(1, game.Settings()["level"]);
+
+                // Players one and two join; one takes the kitty, which two then cannot take.
+                game.Press(Keys.F1);
+                game.Press(Keys.F5);
+                game.Press(Keys.RightControl);
+                game.Press(Keys.Q);
+                Assert.False(GameDriver.Field<bool[]>(game.Screen(), "mPlayersSelected")[1]);
+                game.Press(Keys.S);
+                game.Press(Keys.Q);
+
+                Assert.False(game.Menus().Show);
+                Assert.IsType<Ice1Level>(game.Level());
+                Assert.Equal(new[] { 0, 1 }, GameLogic.Players.Select(p => p.Profile).ToArray());
+
+                // The round ends when the level's clock runs out.
+                GameDriver.Set(game.Level(), "mGameTimer", 0.2f);
+                game.PlayUntilMenu(100);
+                Assert.IsType<MultiScoresScreen>(game.Screen());
+
+                game.Press(Keys.RightControl);
+                Assert.IsType<GameModeScreen>(game.Screen());
+            });
+        }
+    
+        /// <summary>
+        /// Moves player one onto the pawn each frame, as a player swap moves pawns, until the
+        /// condition holds.
+        /// </summary>
+        static void Reach(KittyRunGame game, Func<Pawn> target, Func<bool> done)
+        {
+            for (int i = 0; i < 600 && !done(); i++)
+            {
+                PlayerPawn player = GameDriver.Field<PlayerPawn>(game.Level(), "mPlayer0");
+                player.mBodyGeometry.SetPosition(target().mBodyGeometry.Position);
+                game.RunOneFrame();
+            }
+            Assert.True(done());
+        }
+
+        static void StartLevel(KittyRunGame game, int mode, int level)
+        {
+            game.Settings()["game_mode"] = mode;
+            game.Settings()["level"] = level;
+            game.Settings()["player_1"] = 0;
+            game.Settings()["player_2"] = -1;
+            game.Settings()["player_3"] = -1;
+            game.Settings()["player_4"] = -1;
+            game.Settings()["lives"] = 3;
+            game.Open("start_game");
+            game.Frames(5);
+        }
+
+        [Fact]
+        public void CoinsAndTheGoalScoreAndADeathCostsPointsTimeAndALife()
+        {
+            GameDriver.Run(game =>
+            {
+                StartLevel(game, 0, 0);
+                PlayerPawn player = GameLogic.Players[0];
+                player.Lives = 3;
+
+                CoinPawn coin = game.Pawns().OfType<CoinPawn>().First();
+                Reach(game, () => coin, () => player.Score == 12);
+                GoalPawn goal = game.Pawns().OfType<GoalPawn>().First();
+                Reach(game, () => goal, () => player.Score == 612);
+
+                float timer = player.Timer;
+                SpikesPawn spikes = game.Pawns().OfType<SpikesPawn>().First();
+                Reach(game, () => spikes, () => player.Lives == 2);
+                Assert.Equal(562, player.Score);
+                Assert.True(player.Timer >= timer + 15000);
+            });
+        }
+
+        [Fact]
+        public void TimeAttackRunsTheCoinPathAndPutsTheTimeInThatLevelsTable()
+        {
+            GameDriver.Run(game =>
+            {
+                Guide.SimulateTrialMode = false;
+                try
+                {
+                    ScoreBoardManager.Initalize();
+                    game.Open("start_screen");
+                    game.Press(Keys.F1);
+                    game.Open("game_mode_screen");
+                    game.Choose(1);
+                    game.Press(Keys.RightControl);
+                    Assert.IsType<LevelSelectScreen>(game.Screen());
+
+                    game.Choose(2);
+                    game.Press(Keys.RightControl);
+                    Assert.IsType<SinglePlayerSelectionScreen>(game.Screen());
+                    game.Press(Keys.Right);
+                    game.Press(Keys.RightControl);
+                    Assert.False(game.Menus().Show);
+                    Assert.IsType<Jungle2Level>(game.Level());
+                    Assert.IsType<DogPawn>(GameLogic.Players[0]);
+
+                    // Taking the path's last coin ends the run.
+                    game.Press(Keys.Right);
+                    Reach(game, () => GameDriver.Field<CoinPawn>(game.Level(), "mPathTarget"), () => game.Menus().Show);
+                    game.PlayUntilMenu(10);
+                    Assert.IsType<SingleScoresScreen>(game.Screen());
+
+                    GameScore best = ScoreBoardManager.mScoreBoards[2].GetScores()[0];
+                    Assert.Equal(Environment.UserName, best.Name);
+                    Assert.Equal((int)Math.Round(GameLogic.Players[0].Timer), best.Score);
+                    Assert.Contains(Environment.UserName, File.ReadAllText(Path.Combine(GameDriver.Home, "SavedGames", "AdventurePetsTimes", "avpetslaptimes.xml")));
+
+                    game.Press(Keys.RightControl);
+                    Assert.IsType<HighScoresScreen>(game.Screen());
+                    game.Press(Keys.F2);
+                    Assert.IsType<LevelSelectScreen>(game.Screen());
+                }
+                finally
+                {
+                    Guide.SimulateTrialMode = true;
+                    File.Delete(Path.Combine(GameDriver.Home, "SavedGames", "AdventurePetsTimes", "avpetslaptimes.xml"));
+                    ScoreBoardManager.Initalize();
+                }
+            });
+        }
+
+        [Fact]
+        public void ATimeAttackRunThatTimesOutReturnsToGameMode()
+        {
+            GameDriver.Run(game =>
+            {
+                StartLevel(game, 1, 3);
+                Assert.True(GameDriver.Field<float>(game.Level(), "mGameTimer") > 600);
+                GameDriver.Set(game.Level(), "mGameTimer", 0.1f);
+                game.PlayUntilMenu(100);
+                Assert.IsType<GameModeScreen>(game.Screen());
+            });
+        }
+
+        [Fact]
+        public void LapTimeTablesOpenFromTheLevelSelectsScoresBox()
+        {
+            GameDriver.Run(game =>
+            {
+                game.Settings()["game_mode"] = 1;
+                game.Open("level_select_screen");
+                game.Choose(4);
+                game.Press(Keys.Right);
+                game.Press(Keys.RightControl);
+
+                Assert.IsType<HighScoresScreen>(game.Screen());
+                Assert.Equal(4, game.Settings()["score_board"]);
+                game.Press(Keys.F2);
+                Assert.IsType<LevelSelectScreen>(game.Screen());
+            });
+        }
+
+        [Fact]
+        public void StoryRunsTheFiveLevelsTwiceToTheEnd()
+        {
+            GameDriver.Run(game =>
+            {
+                game.Open("game_mode_screen");
+                game.Choose(2);
+                game.Press(Keys.RightControl);
+                Assert.IsType<StoryStartScreen>(game.Screen());
+                game.Press(Keys.RightControl);
+                Assert.IsType<SinglePlayerSelectionScreen>(game.Screen());
+                game.Press(Keys.RightControl);
+                Assert.False(game.Menus().Show);
+
+                Type[] order = { typeof(Jungle1Level), typeof(Ice1Level), typeof(Jungle2Level), typeof(Ice2Level), typeof(Game1Level) };
+                int[] songs = { 4, 1, 5, 3, 6 };
+                for (int round = 0; round < 2; round++)
+                {
+                    for (int level = 0; level < 5; level++)
+                    {
+                        Assert.IsType(order[level], game.Level());
+                        Assert.Equal(round, game.Settings()["story_iteration"]);
+                        // Lives carry over from level to level. The second round's ghost hunts
+                        // player one; game over has its own test, so it is taken out here.
+                        Assert.Equal(game.Settings()["lives"], GameLogic.Players[0].Lives);
+                        Assert.Equal(round == 1, game.Pawns().RemoveAll(p => p is GhostPawn) > 0);
+                        Assert.Equal(songs[level], typeof(AudioManager).GetField("mCurrentSongID", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null));
+                        Assert.Equal(MediaState.Playing, MediaPlayer.State);
+
+                        Level current = game.Level();
+                        Reach(game, () => game.Pawns().OfType<GoalPawn>().First(), () => game.Level() != current || game.Menus().Show);
+                        game.Frames(2);
+                    }
+                }
+                game.PlayUntilMenu(10);
+                Assert.IsType<StoryEndScreen>(game.Screen());
+
+                game.Press(Keys.RightControl);
+                Assert.IsType<GameModeScreen>(game.Screen());
+            });
+        }
+
+        [Fact]
+        public void StoryEndsInGameOverWhenTheLastLifeIsLost()
+        {
+            GameDriver.Run(game =>
+            {
+                StartLevel(game, 2, 1);
+                GameLogic.Players[0].Lives = 1;
+                Reach(game, () => game.Pawns().OfType<SpikesPawn>().First(), () => game.Menus().Show);
+                game.PlayUntilMenu(10);
+                Assert.IsType<GameOverScreen>(game.Screen());
+
+                game.Press(Keys.F1);
+                Assert.IsType<GameModeScreen>(game.Screen());
+            });
+        }
+
+        [Fact]
+        public void EverySoundEffectLoadsAndPlays()
+        {
+            GameDriver.Run(game =>
+            {
+                ResourceLibrary resources = GameDriver.Field<ResourceLibrary>(game, "mResources");
+                List<Microsoft.Xna.Framework.Audio.SoundEffect> sounds = GameDriver.Field<List<Microsoft.Xna.Framework.Audio.SoundEffect>>(resources, "mSoundEffectData");
+                Assert.Equal(22, sounds.Count);
+                Assert.All(sounds, sound => Assert.True(sound.Play()));
+            });
+        }
+    }
+}
