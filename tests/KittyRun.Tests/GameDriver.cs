@@ -24,6 +24,7 @@ namespace KittyRun.Tests
             Home = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "kittyrun-game-" + Guid.NewGuid());
             System.IO.Directory.CreateDirectory(Home);
             Environment.SetEnvironmentVariable("HOME", Home);
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => System.IO.Directory.Delete(Home, true);
             Thread thread = new Thread(() => { foreach (Action work in mWork.GetConsumingEnumerable()) work(); });
             thread.IsBackground = true;
             thread.Start();
@@ -64,6 +65,8 @@ namespace KittyRun.Tests
 
         public static int BootFrames { get; private set; }
 
+        public static MenuScreen BootScreen { get; private set; }
+
         static void Boot(KittyRunGame game)
         {
             do
@@ -73,6 +76,7 @@ namespace KittyRun.Tests
                     throw new TimeoutException("the start screen was not reached");
             }
             while (!(Screen(game) is StartMenuScreen) || Fading(game));
+            BootScreen = Screen(game);
         }
 
         public static void Frames(this KittyRunGame game, int count)
