@@ -89,5 +89,26 @@ namespace KittyRun.Tests
 
             Assert.False(File.Exists(SaveFile));
         }
+    
+        [Fact]
+        public void ADeviceThatGoesAwayIsReportedAndChosenAgainWhenTheHandlerAsks()
+        {
+            StorageDeviceManager manager = KittyRunGame.mStorageManager;
+            int disconnected = 0;
+            manager.DeviceDisconnected += (sender, e) =>
+            {
+                disconnected++;
+                e.EventResponse = StorageDeviceSelectorEventResponse.Force;
+            };
+
+            Directory.Delete(mHome, true);
+            manager.Update(null);
+            Assert.Equal(1, disconnected);
+
+            Directory.CreateDirectory(mHome);
+            manager.Update(null);
+            Assert.True(manager.Device.IsConnected);
+            Assert.Equal(1, disconnected);
+        }
     }
 }
