@@ -221,6 +221,8 @@ namespace KittyRun.Tests
 
                 game.Press(Keys.RightControl);
                 Assert.IsType<GameModeScreen>(game.Screen());
+                // The menus ask for the title song again.
+                Assert.Equal(0, typeof(AudioManager).GetField("mCurrentSongID", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null));
             });
         }
 
