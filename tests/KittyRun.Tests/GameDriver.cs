@@ -63,6 +63,49 @@ namespace KittyRun.Tests
 
         public static string Home { get; private set; }
 
+        public static string SaveFile
+        {
+            get { return System.IO.Path.Combine(Home, "SavedGames", "AdventurePetsTimes", "avpetslaptimes.xml"); }
+        }
+
+        /// <summary>
+        /// Runs the action as a paid game, then goes back to trial with no lap times saved.
+        /// </summary>
+        public static void Paid(Action action)
+        {
+            Microsoft.Xna.Framework.GamerServices.Guide.SimulateTrialMode = false;
+            try
+            {
+                ScoreBoardManager.Initalize();
+                action();
+            }
+            finally
+            {
+                Microsoft.Xna.Framework.GamerServices.Guide.SimulateTrialMode = true;
+                System.IO.File.Delete(SaveFile);
+                ScoreBoardManager.Initalize();
+            }
+        }
+
+        /// <summary>
+        /// Holds the key for one frame and answers whether the game asked to quit; the request is
+        /// then taken back so the one game of the test run goes on.
+        /// </summary>
+        public static bool Quits(this KittyRunGame game, Keys key)
+        {
+            Hold(key);
+            game.Frames(1);
+            Hold();
+            bool quit = KittyRunGame.mQuit;
+            KittyRunGame.mQuit = false;
+            return quit;
+        }
+
+        public static int Song
+        {
+            get { return (int)typeof(AudioManager).GetField("mCurrentSongID", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
+        }
+
         public static int BootFrames { get; private set; }
 
         public static MenuScreen BootScreen { get; private set; }

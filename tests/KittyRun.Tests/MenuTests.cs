@@ -1,4 +1,3 @@
-using System.IO;
 using KittyRun.Engine;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
@@ -75,11 +74,7 @@ namespace KittyRun.Tests
                 Assert.IsType<BuyGameScreen>(game.Screen());
 
                 game.Choose(1);
-                GameDriver.Hold(Keys.F1);
-                game.Frames(1);
-                GameDriver.Hold();
-                Assert.True(KittyRunGame.mQuit);
-                KittyRunGame.mQuit = false;
+                Assert.True(game.Quits(Keys.F1));
             });
         }
 
@@ -88,16 +83,14 @@ namespace KittyRun.Tests
         {
             GameDriver.Run(game =>
             {
-                Guide.SimulateTrialMode = false;
-                try
+                GameDriver.Paid(() =>
                 {
-                    ScoreBoardManager.Initalize();
                     ScoreBoardManager.mScoreBoards[1].AddScore("saved", 42);
                     ScoreBoardManager.FileIO("save", game.Settings());
                     ScoreBoardManager.Initalize();
 
                     MainMenuScreen menu = (MainMenuScreen)GameDriver.Field<System.Collections.Generic.Dictionary<string, MenuScreen>>(game.Menus(), "mMenuScreens")["main_menu_screen"];
-                    typeof(MainMenuScreen).GetField("SaveGameOpen", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(menu, false);
+                    GameDriver.Set(menu, "SaveGameOpen", false);
                     game.Open("main_menu_screen");
                     Assert.Equal("saved", ScoreBoardManager.mScoreBoards[1].GetScores()[0].Name);
 
@@ -123,18 +116,8 @@ namespace KittyRun.Tests
 
                     // The paid menu has three entries; the third quits.
                     game.Choose(2);
-                    GameDriver.Hold(Keys.F1);
-                    game.Frames(1);
-                    GameDriver.Hold();
-                    Assert.True(KittyRunGame.mQuit);
-                    KittyRunGame.mQuit = false;
-                }
-                finally
-                {
-                    Guide.SimulateTrialMode = true;
-                    File.Delete(Path.Combine(GameDriver.Home, "SavedGames", "AdventurePetsTimes", "avpetslaptimes.xml"));
-                    ScoreBoardManager.Initalize();
-                }
+                    Assert.True(game.Quits(Keys.F1));
+                });
             });
         }
 

@@ -106,10 +106,8 @@ namespace KittyRun.Tests
         {
             GameDriver.Run(game =>
             {
-                Guide.SimulateTrialMode = false;
-                try
+                GameDriver.Paid(() =>
                 {
-                    ScoreBoardManager.Initalize();
                     game.Open("start_screen");
                     game.Press(Keys.F1);
                     game.Open("game_mode_screen");
@@ -135,19 +133,13 @@ namespace KittyRun.Tests
                     GameScore best = ScoreBoardManager.mScoreBoards[2].GetScores()[0];
                     Assert.Equal(Environment.UserName, best.Name);
                     Assert.Equal((int)Math.Round(GameLogic.Players[0].Timer), best.Score);
-                    Assert.Contains(Environment.UserName, File.ReadAllText(Path.Combine(GameDriver.Home, "SavedGames", "AdventurePetsTimes", "avpetslaptimes.xml")));
+                    Assert.Contains(Environment.UserName, File.ReadAllText(GameDriver.SaveFile));
 
                     game.Press(Keys.RightControl);
                     Assert.IsType<HighScoresScreen>(game.Screen());
                     game.Press(Keys.F2);
                     Assert.IsType<LevelSelectScreen>(game.Screen());
-                }
-                finally
-                {
-                    Guide.SimulateTrialMode = true;
-                    File.Delete(Path.Combine(GameDriver.Home, "SavedGames", "AdventurePetsTimes", "avpetslaptimes.xml"));
-                    ScoreBoardManager.Initalize();
-                }
+                });
             });
         }
 
@@ -208,7 +200,7 @@ namespace KittyRun.Tests
                         // player one; game over has its own test, so it is taken out here.
                         Assert.Equal(game.Settings()["lives"], GameLogic.Players[0].Lives);
                         Assert.Equal(round == 1, game.Pawns().RemoveAll(p => p is GhostPawn) > 0);
-                        Assert.Equal(songs[level], typeof(AudioManager).GetField("mCurrentSongID", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null));
+                        Assert.Equal(songs[level], GameDriver.Song);
                         Assert.Equal(MediaState.Playing, MediaPlayer.State);
 
                         Level current = game.Level();
@@ -222,7 +214,7 @@ namespace KittyRun.Tests
                 game.Press(Keys.RightControl);
                 Assert.IsType<GameModeScreen>(game.Screen());
                 // The menus ask for the title song again.
-                Assert.Equal(0, typeof(AudioManager).GetField("mCurrentSongID", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null));
+                Assert.Equal(0, GameDriver.Song);
             });
         }
 
