@@ -318,12 +318,11 @@ namespace KittyRun
                     // Centres each life icon on its draw point.
                     Vector2 originLife = new Vector2(mLife.Width, mLife.Height) / 2;
 
-                    // The count comes from mPlayers[0] on every row of the loop.
-                    if (mPlayers[0].Lives > 0)
+                    if (mPlayers[player].Lives > 0)
                     {
                         // Nothing is drawn for zero or negative lives. Each extra life adds one
                         // more icon.
-                        for (int lives = 0; lives < mPlayers[0].Lives; lives++)
+                        for (int lives = 0; lives < mPlayers[player].Lives; lives++)
                         {
                             // Each life moves 0.021 to the right. For three lives the offsets are
                             // 0, 0.021 and 0.042 from the first icon.

@@ -566,7 +566,7 @@ namespace KittyRun
             // happens when C is set on the line above.
             mSpriteBatch.GraphicsDevice.Textures[1] = this.mRenderTargetA.GetTexture();
             mSpriteBatch.GraphicsDevice.Textures[2] = this.mRenderTargetB.GetTexture();
-            mSpriteBatch.Begin(SpriteBlendMode.Additive, SpriteSortMode.Deferred, SaveStateMode.None);
+            mSpriteBatch.Begin(SpriteBlendMode.Additive, SpriteSortMode.Immediate, SaveStateMode.None);
             this.mDistortEffect.Begin();
             this.mDistortEffect.Techniques[0].Passes[0].Begin();
             mSpriteBatch.Draw(this.mRenderTargetA.GetTexture(), new Vector2(0f, 0f), Color.White);

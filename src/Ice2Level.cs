@@ -280,7 +280,7 @@ namespace KittyRun
                 }
                 if (mSettings["player_3"] != -1)
                 {
-                    Vector2 start = new Vector2(-146, startY);
+                    Vector2 start = new Vector2(1146, startY);
                     int mChar = mSettings["player_3"];
                     if (mChar == (int)PlayerPawn.PawnType.Kitty)
                         mPlayer2 = (new KittyPawn(start, mResources));
@@ -569,7 +569,7 @@ namespace KittyRun
                 mSpriteBatch.GraphicsDevice.Textures[1] = mRenderTargetA.GetTexture();
                 mSpriteBatch.GraphicsDevice.Textures[2] = mRenderTargetB.GetTexture();
 
-                mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+                mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None);
 
                 mDistortEffect.Begin();
                 mDistortEffect.Techniques[0].Passes[0].Begin();

@@ -547,7 +547,7 @@ namespace KittyRun
                 DrawSky(mSpriteBatch, mResources, mCamera);
                 mSpriteBatch.End();
 
-                mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+                mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None);
 
                 mColorMultiply.Parameters["multiplier"].SetValue(0);
                 mColorMultiply.Begin();
@@ -566,7 +566,7 @@ namespace KittyRun
 
                 // With blending off, the shader output replaces the cleared colour wherever it
                 // draws.
-                mSpriteBatch.Begin(SpriteBlendMode.None);
+                mSpriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);
                 mSpriteBatch.GraphicsDevice.Clear(Color.LightCoral);
 
                 mVolumeLightEffect.Parameters["ScreenLightPos"].SetValue(new Vector2(0.5f, 0.5f));

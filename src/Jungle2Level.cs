@@ -256,6 +256,9 @@ namespace KittyRun
             AddPawn(powerUp2);
             AddPawn(powerUp3);
             AddPawn(powerUp4);
+            AddPawn(powerUp5);
+            AddPawn(powerUp6);
+            AddPawn(powerUp7);
             
             
         }
@@ -612,7 +615,7 @@ namespace KittyRun
                 DrawSky(mSpriteBatch, mResources, mCamera);
                 mSpriteBatch.End();
                 //draw trees, ladders, and level foreground
-                mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+                mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None);
                 mColorMultiply.Parameters["multiplier"].SetValue((int)0);
                 mColorMultiply.Begin();
                 mColorMultiply.Techniques[0].Passes[0].Begin();
@@ -626,7 +629,7 @@ namespace KittyRun
                 // Step two: run the volume-light effect over target A into target B, with the
                 // light source at the centre of the screen (0.5, 0.5).
                 mSpriteBatch.GraphicsDevice.SetRenderTarget(0, mRenderTargetB);
-                mSpriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
+                mSpriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);
 
                 mSpriteBatch.GraphicsDevice.Clear(Color.LightCoral);
 

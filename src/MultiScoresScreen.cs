@@ -99,7 +99,7 @@ namespace KittyRun
             float mDisSep = 0.2F;
             
             mSpriteBatch.GraphicsDevice.Clear(Color.Ivory);
-            mSpriteBatch.Begin(SpriteBlendMode.Additive, SpriteSortMode.Deferred, SaveStateMode.None);
+            mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
             
             Vector2 mBackgroundCenter = new Vector2(mBackground0.Width, mBackground0.Height) * 0.5f;
 

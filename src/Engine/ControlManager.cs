@@ -93,8 +93,11 @@ namespace KittyRun.Engine
                 // Keyboard controls!
                 if (mKeyboardControl == 2)
                 {
-                    // Layout 2 sets no directions, so Up, Down, Left and Right keep whatever
-                    // values they last held.
+                    mControlButtons[(int)Buttons.Up] = mKeyState.IsKeyDown(Keys.I);
+                    mControlButtons[(int)Buttons.Down] = mKeyState.IsKeyDown(Keys.K);
+                    mControlButtons[(int)Buttons.Left] = mKeyState.IsKeyDown(Keys.J);
+                    mControlButtons[(int)Buttons.Right] = mKeyState.IsKeyDown(Keys.L);
+
                     mControlButtons[(int)Buttons.Start] = mKeyState.IsKeyDown(Keys.F9);
                     mControlButtons[(int)Buttons.Jump] = ((mKeyState.IsKeyDown(Keys.Q)) && (!mLastKeyState.IsKeyDown(Keys.Q)));
                     mControlButtons[(int)Buttons.Back] = mKeyState.IsKeyDown(Keys.F10);

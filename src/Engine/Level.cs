@@ -288,7 +288,9 @@ namespace KittyRun.Engine
                     // space, (0, 1), is used instead.
                     if (mStep < 6)
                     {
-                        if (mLocalPawns[c].mCollisionCount > 0)
+                        // Opposite pushes that cancel leave the zero vector, which has no
+                        // direction to normalize, so it is kept as it is.
+                        if (mLocalPawns[c].mCollisionCount > 0 && mLocalPawns[c].mAverageCollisionNormal != Vector2.Zero)
                         {
                             // Example: two hits with normals (0,1) and (1,0) give the average
                             // (0.5,0.5), which after normalizing becomes about (0.707,0.707).

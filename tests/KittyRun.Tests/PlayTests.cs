@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using KittyRun.Engine;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -28,23 +30,34 @@ namespace KittyRun.Tests
                 Assert.IsType<PlayerSelectionScreen>(game.Screen());
                 Assert.Equal(1, game.Settings()["level"]);
 
-                // Players one and two join; one takes the kitty, which two then cannot take.
+                // Players one to three join; one takes the kitty, which two and three then cannot
+                // take (both confirm with Q). Three steps to the bunny with its own Down key.
                 game.Press(Keys.F1);
                 game.Press(Keys.F5);
+                game.Press(Keys.F9);
                 game.Press(Keys.RightControl);
                 game.Press(Keys.Q);
                 Assert.False(GameDriver.Field<bool[]>(game.Screen(), "mPlayersSelected")[1]);
                 game.Press(Keys.S);
                 game.Press(Keys.Q);
+                game.Press(Keys.K);
+                game.Press(Keys.K);
+                game.Press(Keys.Q);
 
                 Assert.False(game.Menus().Show);
                 Assert.IsType<Ice1Level>(game.Level());
-                Assert.Equal(new[] { 0, 1 }, GameLogic.Players.Select(p => p.Profile).ToArray());
+                Assert.Equal(new[] { 0, 1, 2 }, GameLogic.Players.Select(p => p.Profile).ToArray());
 
                 // The round ends when the level's clock runs out.
                 GameDriver.Set(game.Level(), "mGameTimer", 0.2f);
                 game.PlayUntilMenu(100);
                 Assert.IsType<MultiScoresScreen>(game.Screen());
+
+                // The results are drawn over their backgrounds, not washed out to white.
+                RenderTarget2D display = GameDriver.Field<RenderTarget2D>(game.Menus(), "mMenuDisplay");
+                Color[] pixels = new Color[display.Width * display.Height];
+                display.GetData(pixels);
+                Assert.True(pixels[display.Width * (display.Height * 97 / 100) + display.Width / 2].G < 200);
 
                 game.Press(Keys.RightControl);
                 Assert.IsType<GameModeScreen>(game.Screen());
@@ -66,17 +79,46 @@ namespace KittyRun.Tests
             Assert.True(done());
         }
 
-        static void StartLevel(KittyRunGame game, int mode, int level)
+        static void StartLevel(KittyRunGame game, int mode, int level, int players = 1)
         {
             game.Settings()["game_mode"] = mode;
             game.Settings()["level"] = level;
-            game.Settings()["player_1"] = 0;
-            game.Settings()["player_2"] = -1;
-            game.Settings()["player_3"] = -1;
-            game.Settings()["player_4"] = -1;
+            for (int i = 0; i < 4; i++)
+                game.Settings()["player_" + (i + 1)] = i < players ? i : -1;
             game.Settings()["lives"] = 3;
             game.Open("start_game");
             game.Frames(5);
+        }
+
+        [Fact]
+        public void MultiplayerLevelsPlaceEveryPlayerAndPowerUpInside()
+        {
+            GameDriver.Run(game =>
+            {
+                // The second ice level's side walls end at 285 and begin at 2699.
+                StartLevel(game, 0, 3, 4);
+                Assert.Equal(4, GameLogic.Players.Count);
+                Assert.All(GameLogic.Players, p => Assert.InRange(p.mBodyGeometry.Position.X, 285f, 2699f));
+
+                StartLevel(game, 0, 2);
+                Assert.Equal(8, game.Pawns().OfType<PowerUpPawn>().Count());
+            });
+        }
+
+        [Fact]
+        public void APawnPressedFromAboveAndBelowKeepsANumericContactNormal()
+        {
+            GameDriver.Run(game =>
+            {
+                // A bunny just into the floor of the first jungle level, a kitty just onto its
+                // head: the two pushes cancel.
+                ResourceLibrary resources = GameDriver.Field<ResourceLibrary>(game, "mResources");
+                Level level = new Jungle1Level();
+                PlayerPawn below = new BunnyPawn(new Vector2(1300, 1665.001f), resources);
+                level.Reset(new List<Pawn> { below, new KittyPawn(new Vector2(1300, 1601.002f), resources) });
+                level.GenerateCollisions();
+                Assert.False(float.IsNaN(below.mAverageCollisionNormal.X) || float.IsNaN(below.mAverageCollisionNormal.Y));
+            });
         }
 
         [Fact]
