@@ -104,8 +104,8 @@ namespace KittyRun
                 mCurrentOption = 0;
             }
 
-            // Unlike movement, Jump is not edge-checked; a held button selects on the first frame
-            // this screen updates.
+            // Jump needs no edge test here: ControlManager makes it true only on the frame its
+            // button goes down, so a button held from the previous menu selects nothing.
             if (mButtons[(int)Buttons.Jump] == true)
             {
                 mResources.GetSoundEffect(mSoundSelect).Play();

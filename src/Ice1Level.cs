@@ -542,12 +542,12 @@ namespace KittyRun
         public override void DrawPreProcess(SpriteBatch mSpriteBatch, ResourceLibrary mResources, Camera mCamera)
         {
             mSpriteBatch.GraphicsDevice.SetRenderTarget(0, this.mRenderTargetB);
+            mSpriteBatch.GraphicsDevice.Clear(Color.TransparentWhite);
             mSpriteBatch.Begin(SpriteBlendMode.Additive, SpriteSortMode.Deferred, SaveStateMode.None);
             this.DrawTrees(mSpriteBatch, mResources, mCamera);
             mSpriteBatch.End();
             mSpriteBatch.GraphicsDevice.SetRenderTarget(0, this.mRenderTargetA);
-            // A is cleared, but B is not. Before changing this, keep in mind that additive
-            // blending adds onto whatever the target already holds.
+            // A is cleared like B, as additive blending adds onto whatever the target holds.
             mSpriteBatch.GraphicsDevice.Clear(Color.TransparentWhite);
             float num = 1.4f;
             mSpriteBatch.Begin(SpriteBlendMode.Additive, SpriteSortMode.Deferred, SaveStateMode.None);

@@ -525,8 +525,7 @@ namespace KittyRun
             {
                 //unaltered drawing
                 mSpriteBatch.GraphicsDevice.SetRenderTarget(0, mRenderTargetB);
-                // Target B is not cleared before the trees are drawn, so anything the trees leave
-                // uncovered keeps whatever was in the target before.
+                mSpriteBatch.GraphicsDevice.Clear(Color.TransparentWhite);
                 mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
 
                 DrawTrees(mSpriteBatch, mResources, mCamera);

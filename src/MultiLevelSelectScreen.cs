@@ -121,8 +121,8 @@ namespace KittyRun {
             if (mCurrentOption > 0 + 4) {
                 mCurrentOption = 0;
             }
-            // Jump is tested as held, not as a press, so a jump still held from the previous
-            // screen picks a level straight away.
+            // Jump is already a press (ControlManager), so a jump still held from the previous
+            // screen picks no level.
             if (mButtons[(int)Buttons.Jump]) {
                 mResources.GetSoundEffect(mSoundSelect).Play();
                 // The level index also chooses the score board, so the level order here must match

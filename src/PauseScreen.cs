@@ -154,8 +154,8 @@ namespace KittyRun
                 mTextScale2 = mOptionScale;
             }
 
-            // Jump is not edge-checked, so a Jump held while pausing acts on option 0 and resumes
-            // at once.
+            // Jump is true only on the frame it goes down (ControlManager), so a Jump held while
+            // pausing does not resume.
             if (mButtons[(int)Buttons.Jump] == true)
             {
                 if (mCurrentOption == 0)

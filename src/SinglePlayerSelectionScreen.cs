@@ -141,8 +141,8 @@ namespace KittyRun
                     if (mCurrentPortrait[0] > 4)
                         mCurrentPortrait[0] = 1;
 
-                    // The current state is checked with no edge test, so Green confirms right
-                    // away, even while it is held.
+                    // Jump is true only on the frame its button goes down (ControlManager), so a
+                    // Jump held from the level select does not confirm.
                     if (mState[(int)Buttons.Jump])
                      {
                          mResources.GetSoundEffect(mSoundSelect).Play();

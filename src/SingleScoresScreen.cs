@@ -75,8 +75,8 @@ namespace KittyRun {
                 ScoreBoardManager.FileIO("save", mSettings);
                 mSaved = true;
             }
-            // These are held states, not presses, so a button still held when the screen opens
-            // leaves at once on the first update.
+            // Jump is a press (ControlManager) and Back a held state, so a Back still held when
+            // the screen opens leaves at once on the first update.
             if (mButtons[(int)Buttons.Jump] ||
                mButtons[(int)Buttons.Back]) {
 

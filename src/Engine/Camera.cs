@@ -196,9 +196,8 @@ namespace KittyRun.Engine
             
 
             float mSpeed = 0.03f;
-            // The zoom grows at 3% of the gap per update but shrinks at only 0.5%. Note that the
-            // sign test ignores mAddonZoom.
-            if ((this.mZoomTarget - this.mZoom) < 0.0f)
+            // The zoom grows at 3% of the gap per update but shrinks at only 0.5%.
+            if ((this.mZoomTarget * mAddonZoom - this.mZoom) < 0.0f)
                 mSpeed = 0.005f;
             this.mZoom += ((this.mZoomTarget * mAddonZoom) - this.mZoom) * mSpeed;
         }

@@ -31,8 +31,8 @@ namespace KittyRun.Engine
         float m_Ratio = 1.0f;
 
         /// <summary>
-        /// Keyboard layouts 0 to 3 are recognised; any other value leaves the button array
-        /// unchanged whenever no pad is connected.
+        /// Keyboard layouts 0 to 3 are recognised; any other value leaves the other buttons
+        /// unchanged whenever no pad is connected, and Shoot and RightTrigger released.
         /// </summary>
         public ControlManager(int mKeyboardControl, PlayerIndex mPlayerIndex)
         {
@@ -90,7 +90,10 @@ namespace KittyRun.Engine
             }
             else
             {
-                // Keyboard controls!
+                // Keyboard controls! No key maps Shoot or RightTrigger, so they are released here
+                // in case a pad was holding them when it disconnected.
+                mControlButtons[(int)Buttons.Shoot] = false;
+                mControlButtons[(int)Buttons.RightTrigger] = false;
                 if (mKeyboardControl == 2)
                 {
                     mControlButtons[(int)Buttons.Up] = mKeyState.IsKeyDown(Keys.I);

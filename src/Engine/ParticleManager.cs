@@ -34,11 +34,13 @@ namespace KittyRun.Engine
         public void AddParticle(Vector2 mPosition, Vector2 mImpulse, bool mFixed, int[] mAnimationData)
         {
             // Takes the next slot whether or not it is still alive, so past 2048 live particles
-            // the oldest is reused and its index appears twice in the active list.
+            // the oldest is reused; a live slot is already in the active list.
             Particle p = mParticlePool[mNextPoolIndex];
+            bool mWasAlive = p.mAlive;
             p.Set(mPosition, mImpulse, mAnimationData, mFixed);
 
-            mActiveParticles.Add(mNextPoolIndex);
+            if (!mWasAlive)
+                mActiveParticles.Add(mNextPoolIndex);
 
             // Wraps back to zero, e.g. after slot 2047 the next particle goes into slot 0.
             mNextPoolIndex = (mNextPoolIndex + 1) % mParticlePool.Length;

@@ -376,6 +376,7 @@ namespace KittyRun.Engine
             // registration order.
             mTextureData.Clear();
             mEffectData.Clear();
+            mSoundEffectData.Clear();
             mFonts.Clear();
 
             for (int i = 0; i < mTextureLocations.Count; i++)
@@ -390,8 +391,6 @@ namespace KittyRun.Engine
                 mEffectData.Add(mContent.Load<Effect>(pLocation));
             }
 
-            // Sound effects are not cleared above, so a second call appends a second copy and IDs
-            // still point at the first copies.
             for (int i = 0; i < mSoundEffectLocations.Count; i++)
             {
                 String pLocation = mSoundEffectLocations[i];

@@ -83,11 +83,12 @@ namespace KittyRun.Engine
         { 
             if (device.IsConnected && !Guide.IsVisible)
             {
+                FileStream lFileStream = null;
                 try
                 {
                     container = device.OpenContainer(containerName);
                     string filePath = Path.Combine(container.Path, fileName);
-                    FileStream lFileStream = File.Open(filePath, FileMode.Create, FileAccess.Write);
+                    lFileStream = File.Open(filePath, FileMode.Create, FileAccess.Write);
                     XmlSerializer lSerializer = new XmlSerializer(typeof(GameScore[]));
 
                     // Board i occupies entries i*10 through i*10+9; for example board 2 uses
@@ -111,6 +112,11 @@ namespace KittyRun.Engine
                 catch (Exception e)
                 {
                     Console.WriteLine("Save Failed: " + e.ToString());
+
+                    if (lFileStream != null)
+                        lFileStream.Close();
+                    if (container != null)
+                        container.Dispose();
                 }
             }
 

@@ -140,6 +140,27 @@ namespace KittyRun.Tests
                 Reach(game, () => spikes, () => player.Lives == 2);
                 Assert.Equal(562, player.Score);
                 Assert.True(player.Timer >= timer + 15000);
+
+                // The dying pet fades: with its alpha under 0.4 and drawn over black, no channel of
+                // its light placeholder colour reaches half brightness.
+                for (int i = 0; i < 10 && GameDriver.Field<float>(player, "mAlpha") > 0.4f; i++)
+                    game.RunOneFrame();
+                Assert.InRange(GameDriver.Field<float>(player, "mAlpha"), 0.1f, 0.4f);
+                Camera camera = GameDriver.Field<Camera>(GameDriver.Field<World>(game, "mWorld"), "mCamera");
+                GameDriver.Set(camera, "mPosition", player.mBodyGeometry.Position);
+                GraphicsDevice device = game.GraphicsDevice;
+                RenderTarget2D target = new RenderTarget2D(device, device.PresentationParameters.BackBufferWidth, device.PresentationParameters.BackBufferHeight);
+                device.SetRenderTarget(target);
+                device.Clear(Color.Black);
+                SpriteBatch batch = new SpriteBatch(device);
+                batch.Begin(SpriteBlendMode.AlphaBlend);
+                player.Draw(batch, 1f, camera, GameDriver.Field<ResourceLibrary>(game, "mResources"));
+                batch.End();
+                device.SetRenderTarget(null);
+                Color[] pixels = new Color[target.Width * target.Height];
+                target.GetData(pixels);
+                Assert.Contains(pixels, c => c.R > 0);
+                Assert.DoesNotContain(pixels, c => c.R >= 128 || c.G >= 128 || c.B >= 128);
             });
         }
 
