@@ -197,7 +197,7 @@ namespace KittyRun.Engine
 
             float mSpeed = 0.03f;
             // The zoom grows at 3% of the gap per update but shrinks at only 0.5%.
-            if ((this.mZoomTarget * mAddonZoom - this.mZoom) < 0.0f)
+            if (((this.mZoomTarget * mAddonZoom) - this.mZoom) < 0.0f)
                 mSpeed = 0.005f;
             this.mZoom += ((this.mZoomTarget * mAddonZoom) - this.mZoom) * mSpeed;
         }

@@ -31,8 +31,8 @@ namespace KittyRun.Engine
         float m_Ratio = 1.0f;
 
         /// <summary>
-        /// Keyboard layouts 0 to 3 are recognised; any other value leaves the other buttons
-        /// unchanged whenever no pad is connected, and Shoot and RightTrigger released.
+        /// Keyboard layouts 0 to 3 are recognised; with any other value and no pad connected,
+        /// only Shoot and RightTrigger change, to released.
         /// </summary>
         public ControlManager(int mKeyboardControl, PlayerIndex mPlayerIndex)
         {

@@ -149,10 +149,10 @@ namespace KittyRun.Tests
                 Camera camera = GameDriver.Field<Camera>(GameDriver.Field<World>(game, "mWorld"), "mCamera");
                 GameDriver.Set(camera, "mPosition", player.mBodyGeometry.Position);
                 GraphicsDevice device = game.GraphicsDevice;
-                RenderTarget2D target = new RenderTarget2D(device, device.PresentationParameters.BackBufferWidth, device.PresentationParameters.BackBufferHeight);
+                using RenderTarget2D target = new RenderTarget2D(device, device.PresentationParameters.BackBufferWidth, device.PresentationParameters.BackBufferHeight);
                 device.SetRenderTarget(target);
                 device.Clear(Color.Black);
-                SpriteBatch batch = new SpriteBatch(device);
+                using SpriteBatch batch = new SpriteBatch(device);
                 batch.Begin(SpriteBlendMode.AlphaBlend);
                 player.Draw(batch, 1f, camera, GameDriver.Field<ResourceLibrary>(game, "mResources"));
                 batch.End();
