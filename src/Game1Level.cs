@@ -299,8 +299,6 @@ namespace KittyRun
 
         public void StartGame(Dictionary<string, int> mSettings, World mWorld, Camera mCamera, ControlManager[] mControlManagers, ResourceLibrary mResources)
         {
-            int characterType = mSettings["level"];
-
             //players logic
             if (mSettings["game_mode"] == 0)
             {

@@ -235,34 +235,33 @@ namespace KittyRun
         /// </summary>
         public void StartGame(Dictionary<string, int> mSettings, World mWorld, Camera mCamera, ControlManager[] mControlManagers, ResourceLibrary mResources)
         {
-            float num = 1600f;
-            int num2 = mSettings["level"];
+            float startY = 1600f;
             if (mSettings["game_mode"] == 0)
             {
                 if (mSettings["player_1"] != -1)
                 {
-                    Vector2 position = new Vector2(1253f, num);
-                    int num3 = mSettings["player_1"];
+                    Vector2 start = new Vector2(1253f, startY);
+                    int mChar = mSettings["player_1"];
                     // Profile 0 is Kitty, 1 is Dog and 2 is Bunny. Any other value, including an
                     // unexpected one, becomes Lizard.
-                    if (num3 == 0)
+                    if (mChar == 0)
                     {
-                        this.mPlayer0 = new KittyPawn(position, mResources);
+                        this.mPlayer0 = new KittyPawn(start, mResources);
                     }
-                    else if (num3 == 1)
+                    else if (mChar == 1)
                     {
-                        this.mPlayer0 = new DogPawn(position, mResources);
+                        this.mPlayer0 = new DogPawn(start, mResources);
                     }
-                    else if (num3 == 2)
+                    else if (mChar == 2)
                     {
-                        this.mPlayer0 = new BunnyPawn(position, mResources);
+                        this.mPlayer0 = new BunnyPawn(start, mResources);
                     }
                     else
                     {
-                        this.mPlayer0 = new LizardPawn(position, mResources);
+                        this.mPlayer0 = new LizardPawn(start, mResources);
                     }
                     this.mPlayer0.SetControlManager(mControlManagers[0]);
-                    this.mPlayer0.Profile = num3;
+                    this.mPlayer0.Profile = mChar;
                     // Every player slides on this level.
                     this.mPlayer0.SlippyMode = true;
                     AddPawn(this.mPlayer0);
@@ -273,23 +272,23 @@ namespace KittyRun
                 }
                 if (mSettings["player_2"] != -1)
                 {
-                    Vector2 position2 = new Vector2(1853f, num);
-                    int num3 = mSettings["player_2"];
-                    if (num3 == 0)
+                    Vector2 start = new Vector2(1853f, startY);
+                    int mChar = mSettings["player_2"];
+                    if (mChar == 0)
                     {
-                        this.mPlayer1 = new KittyPawn(position2, mResources);
+                        this.mPlayer1 = new KittyPawn(start, mResources);
                     }
-                    else if (num3 == 1)
+                    else if (mChar == 1)
                     {
-                        this.mPlayer1 = new DogPawn(position2, mResources);
+                        this.mPlayer1 = new DogPawn(start, mResources);
                     }
-                    else if (num3 == 2)
+                    else if (mChar == 2)
                     {
-                        this.mPlayer1 = new BunnyPawn(position2, mResources);
+                        this.mPlayer1 = new BunnyPawn(start, mResources);
                     }
                     else
                     {
-                        this.mPlayer1 = new LizardPawn(position2, mResources);
+                        this.mPlayer1 = new LizardPawn(start, mResources);
                     }
                     this.mPlayer1.SetControlManager(mControlManagers[1]);
                     this.mPlayer1.Profile = mSettings["player_2"];
@@ -300,23 +299,23 @@ namespace KittyRun
                 }
                 if (mSettings["player_3"] != -1)
                 {
-                    Vector2 position3 = new Vector2(853f, num);
-                    int num3 = mSettings["player_3"];
-                    if (num3 == 0)
+                    Vector2 start = new Vector2(853f, startY);
+                    int mChar = mSettings["player_3"];
+                    if (mChar == 0)
                     {
-                        this.mPlayer2 = new KittyPawn(position3, mResources);
+                        this.mPlayer2 = new KittyPawn(start, mResources);
                     }
-                    else if (num3 == 1)
+                    else if (mChar == 1)
                     {
-                        this.mPlayer2 = new DogPawn(position3, mResources);
+                        this.mPlayer2 = new DogPawn(start, mResources);
                     }
-                    else if (num3 == 2)
+                    else if (mChar == 2)
                     {
-                        this.mPlayer2 = new BunnyPawn(position3, mResources);
+                        this.mPlayer2 = new BunnyPawn(start, mResources);
                     }
                     else
                     {
-                        this.mPlayer2 = new LizardPawn(position3, mResources);
+                        this.mPlayer2 = new LizardPawn(start, mResources);
                     }
                     this.mPlayer2.SetControlManager(mControlManagers[2]);
                     this.mPlayer2.Profile = mSettings["player_3"];
@@ -327,23 +326,23 @@ namespace KittyRun
                 }
                 if (mSettings["player_4"] != -1)
                 {
-                    Vector2 position4 = new Vector2(2253f, num);
-                    int num3 = mSettings["player_4"];
-                    if (num3 == 0)
+                    Vector2 start = new Vector2(2253f, startY);
+                    int mChar = mSettings["player_4"];
+                    if (mChar == 0)
                     {
-                        this.mPlayer3 = new KittyPawn(position4, mResources);
+                        this.mPlayer3 = new KittyPawn(start, mResources);
                     }
-                    else if (num3 == 1)
+                    else if (mChar == 1)
                     {
-                        this.mPlayer3 = new DogPawn(position4, mResources);
+                        this.mPlayer3 = new DogPawn(start, mResources);
                     }
-                    else if (num3 == 2)
+                    else if (mChar == 2)
                     {
-                        this.mPlayer3 = new BunnyPawn(position4, mResources);
+                        this.mPlayer3 = new BunnyPawn(start, mResources);
                     }
                     else
                     {
-                        this.mPlayer3 = new LizardPawn(position4, mResources);
+                        this.mPlayer3 = new LizardPawn(start, mResources);
                     }
                     this.mPlayer3.SetControlManager(mControlManagers[3]);
                     this.mPlayer3.Profile = mSettings["player_4"];
@@ -355,29 +354,29 @@ namespace KittyRun
             }
             else if (mSettings["game_mode"] == 1 || mSettings["game_mode"] == 2)
             {
-                Vector2 position5 = new Vector2(723f, num);
+                Vector2 start = new Vector2(723f, startY);
                 // In single-player modes, player one uses the controller chosen in
                 // "main_controller", not necessarily slot 0.
-                int num4 = mSettings["main_controller"];
-                int num5 = mSettings["player_1"];
-                if (num5 == 0)
+                int mController = mSettings["main_controller"];
+                int mChar = mSettings["player_1"];
+                if (mChar == 0)
                 {
-                    this.mPlayer0 = new KittyPawn(position5, mResources);
+                    this.mPlayer0 = new KittyPawn(start, mResources);
                 }
-                else if (num5 == 1)
+                else if (mChar == 1)
                 {
-                    this.mPlayer0 = new DogPawn(position5, mResources);
+                    this.mPlayer0 = new DogPawn(start, mResources);
                 }
-                else if (num5 == 2)
+                else if (mChar == 2)
                 {
-                    this.mPlayer0 = new BunnyPawn(position5, mResources);
+                    this.mPlayer0 = new BunnyPawn(start, mResources);
                 }
                 else
                 {
-                    this.mPlayer0 = new LizardPawn(position5, mResources);
+                    this.mPlayer0 = new LizardPawn(start, mResources);
                 }
-                this.mPlayer0.Profile = num5;
-                this.mPlayer0.SetControlManager(mControlManagers[num4]);
+                this.mPlayer0.Profile = mChar;
+                this.mPlayer0.SetControlManager(mControlManagers[mController]);
                 this.mPlayer0.SlippyMode = true;
                 AddPawn(this.mPlayer0);
                 mCamera.SetTarget(this.mPlayer0);
@@ -424,17 +423,15 @@ namespace KittyRun
             // Adding 180 degrees to k keeps platform 1 opposite platform 0 on the same ellipse
             // shape, centred on (765, 718): when 0 is at its right end, 1 is at its left end.
             this.mMovingPlatform1.SetPosition((new Vector2((float)(Math.Sin(MathHelper.ToRadians(this.k + 180f)) * 134), (float)(Math.Cos(MathHelper.ToRadians(this.k + 180f)) * 34))) + new Vector2(765f, 718f));
-            float num = 0f;
             // Platform 2 moves only vertically, 135 either side of y = 450, so it spans y 315 to
             // 585.
-            float num2 = (float)Math.Sin(MathHelper.ToRadians(this.k)) * 135f;
-            Vector2 position = new Vector2(1680f + num, 450f + num2);
+            float offsetY = (float)Math.Sin(MathHelper.ToRadians(this.k)) * 135f;
+            Vector2 position = new Vector2(1680f, 450f + offsetY);
             this.mMovingPlatform2.SetPosition(position);
             // Platform 3 moves only horizontally, 40 either side of x = 1980, in phase with
             // platform 2.
-            float num3 = (float)Math.Sin(MathHelper.ToRadians(this.k)) * 40f;
-            float num4 = 0f;
-            Vector2 position2 = new Vector2(1980f + num3, 300f + num4);
+            float offsetX = (float)Math.Sin(MathHelper.ToRadians(this.k)) * 40f;
+            Vector2 position2 = new Vector2(1980f + offsetX, 300f);
             this.mMovingPlatform3.SetPosition(position2);
             // k advances per frame, not per second, so ledge speed follows the frame rate. At 0.6
             // degrees a frame a full cycle takes 600 frames, ten seconds at 60 frames a second. k
@@ -549,16 +546,16 @@ namespace KittyRun
             mSpriteBatch.GraphicsDevice.SetRenderTarget(0, this.mRenderTargetA);
             // A is cleared like B, as additive blending adds onto whatever the target holds.
             mSpriteBatch.GraphicsDevice.Clear(Color.TransparentWhite);
-            float num = 1.4f;
+            float reflectionZoom = 1.4f;
             mSpriteBatch.Begin(SpriteBlendMode.Additive, SpriteSortMode.Deferred, SaveStateMode.None);
             Vector2 position = this.mBoundary / 2f;
             Vector2 origin = new Vector2(this.mBackgroundTexture.Width, this.mBackgroundTexture.Height) / 2f;
             mCamera.DrawSprite(mSpriteBatch, this.mBackgroundTexture, position, new Color(255, 255, 255, 255), 0f, origin, new Vector2(1.15f, 1.15f), SpriteEffects.FlipVertically, 0.95f);
-            this.DrawLadders(mSpriteBatch, mResources, mCamera, num);
-            DrawPawns(mSpriteBatch, new Vector2(0, 0), new Vector2(1f), num, mCamera, mResources);
-            DrawLevel(mSpriteBatch, mResources, mCamera, num);
-            mCamera.DrawSprite(mSpriteBatch, this.mTestTexture, new Vector2(-512f, 0f), Color.White, 0f, new Vector2(), new Vector2(4f, 15f), SpriteEffects.None, num);
-            mCamera.DrawSprite(mSpriteBatch, this.mTestTexture, new Vector2(this.mBoundary.X, 0), Color.White, 0f, new Vector2(), new Vector2(4f, 15f), SpriteEffects.None, num);
+            this.DrawLadders(mSpriteBatch, mResources, mCamera, reflectionZoom);
+            DrawPawns(mSpriteBatch, new Vector2(0, 0), new Vector2(1f), reflectionZoom, mCamera, mResources);
+            DrawLevel(mSpriteBatch, mResources, mCamera, reflectionZoom);
+            mCamera.DrawSprite(mSpriteBatch, this.mTestTexture, new Vector2(-512f, 0f), Color.White, 0f, new Vector2(), new Vector2(4f, 15f), SpriteEffects.None, reflectionZoom);
+            mCamera.DrawSprite(mSpriteBatch, this.mTestTexture, new Vector2(this.mBoundary.X, 0), Color.White, 0f, new Vector2(), new Vector2(4f, 15f), SpriteEffects.None, reflectionZoom);
             mSpriteBatch.End();
             mSpriteBatch.GraphicsDevice.SetRenderTarget(0, this.mRenderTargetC);
             mSpriteBatch.GraphicsDevice.Clear(Color.TransparentWhite);
@@ -584,7 +581,7 @@ namespace KittyRun
                 SpriteEffects.None, mZoomModify);
             // Ledge sprites are centred on the block position and scaled to roughly match the 170
             // by 40 collision size.
-            Vector2 origin = new Vector2((float)mIcePlatform.Width, (float)mIcePlatform.Height) / 2f;
+            Vector2 origin = new Vector2(mIcePlatform.Width, mIcePlatform.Height) / 2f;
             Vector2 scale = new Vector2(0.55f, 0.46f);
             mCamera.DrawSprite(mSpriteBatch, this.mIcePlatform, this.mMovingPlatform0.Position, Color.White, 0f, origin, scale,
                 SpriteEffects.None, mZoomModify);
@@ -598,7 +595,7 @@ namespace KittyRun
 
         private void DrawLadders(SpriteBatch mSpriteBatch, ResourceLibrary mResources, Camera mCamera, float mZoomModify)
         {
-            Vector2 origin = new Vector2((float)mLadder.Width, (float)mLadder.Height) / 2f;
+            Vector2 origin = new Vector2(mLadder.Width, mLadder.Height) / 2f;
             for (int i = 0; i < this.mLadders.Length; i++)
             {
                 mCamera.DrawSprite(mSpriteBatch, this.mLadder, this.mLadders[i].Position, Color.White, 0f, origin, new Vector2(1f), SpriteEffects.None, mZoomModify);

@@ -313,93 +313,92 @@ namespace KittyRun
         /// </summary>
         public void StartGame(Dictionary<string, int> mSettings, World mWorld, Camera mCamera, ControlManager[] mControlManagers, ResourceLibrary mResources)
         {
-            int mLevel = (int)mSettings["level" ];
-            if ((int)mSettings["game_mode"] == 0)
+            if (mSettings["game_mode"] == 0)
             {
                 // A value of -1 means the slot is empty. Any number not 0, 1 or 2 gives a lizard.
-                if ((int)mSettings["player_1"] != -1)
+                if (mSettings["player_1"] != -1)
                 {
-                    Vector2 v1 = new Vector2(423, 1400) + vs;
-                    int m1 = (int)mSettings["player_1"];
-                    if (m1 == 0) mPlayer0 = new KittyPawn(v1, mResources);
-                    else if (m1 == 1) mPlayer0 = new DogPawn(v1, mResources);
-                    else if (m1 == 2) mPlayer0 = new BunnyPawn(v1, mResources);
-                    else mPlayer0 = new LizardPawn(v1, mResources);
+                    Vector2 start = new Vector2(423, 1400) + vs;
+                    int mChar = mSettings["player_1"];
+                    if (mChar == 0) mPlayer0 = new KittyPawn(start, mResources);
+                    else if (mChar == 1) mPlayer0 = new DogPawn(start, mResources);
+                    else if (mChar == 2) mPlayer0 = new BunnyPawn(start, mResources);
+                    else mPlayer0 = new LizardPawn(start, mResources);
                     // Players 1 and 2 use the ControllerMode slots, while players 3 and 4 index
                     // the control managers directly with 2 and 3.
                     mPlayer0.SetControlManager(mControlManagers[(int)ControllerMode.Player1]);
-                    mPlayer0.Profile = m1;
+                    mPlayer0.Profile = mChar;
                     AddPawn(mPlayer0);
                     // Each added player becomes the camera target in turn. Whatever SetTarget does
                     // with earlier targets, the last one present is passed last.
                     mCamera.SetTarget(mPlayer0);
                     GameLogic.AddPlayer(mPlayer0);
                 }
-                if ((int)mSettings["player_2"] != -1)
+                if (mSettings["player_2"] != -1)
                 {
-                    Vector2 v2 = new Vector2(1023, 1400) + vs;
-                    int m2 = (int)mSettings["player_2"];
-                    if (m2 == 0) mPlayer1 = new KittyPawn(v2, mResources);
-                    else if (m2 == 1) mPlayer1 = new DogPawn(v2, mResources);
-                    else if (m2 == 2) mPlayer1 = new BunnyPawn(v2, mResources);
-                    else mPlayer1 = new LizardPawn(v2, mResources);
+                    Vector2 start = new Vector2(1023, 1400) + vs;
+                    int mChar = mSettings["player_2"];
+                    if (mChar == 0) mPlayer1 = new KittyPawn(start, mResources);
+                    else if (mChar == 1) mPlayer1 = new DogPawn(start, mResources);
+                    else if (mChar == 2) mPlayer1 = new BunnyPawn(start, mResources);
+                    else mPlayer1 = new LizardPawn(start, mResources);
                     mPlayer1.SetControlManager(mControlManagers[(int)ControllerMode.Player2]);
-                    mPlayer1.Profile = (int)mSettings["player_2"];
+                    mPlayer1.Profile = mSettings["player_2"];
                     mPlayer1.SetFaceLeft();
                     AddPawn(mPlayer1);
                     mCamera.SetTarget(mPlayer1);
                     GameLogic.AddPlayer(mPlayer1);
                 }
-                if ((int)mSettings["player_3"] != -1)
+                if (mSettings["player_3"] != -1)
                 {
-                    Vector2 v3 = new Vector2(1200, 1400) + vs;
-                    int m3 = (int)mSettings["player_3"];
-                    if (m3 == 0) mPlayer2 = new KittyPawn(v3, mResources);
-                    else if (m3 == 1) mPlayer2 = new DogPawn(v3, mResources);
-                    else if (m3 == 2) mPlayer2 = new BunnyPawn(v3, mResources);
-                    else mPlayer2 = new LizardPawn(v3, mResources);
+                    Vector2 start = new Vector2(1200, 1400) + vs;
+                    int mChar = mSettings["player_3"];
+                    if (mChar == 0) mPlayer2 = new KittyPawn(start, mResources);
+                    else if (mChar == 1) mPlayer2 = new DogPawn(start, mResources);
+                    else if (mChar == 2) mPlayer2 = new BunnyPawn(start, mResources);
+                    else mPlayer2 = new LizardPawn(start, mResources);
                     mPlayer2.SetControlManager(mControlManagers[2]);
-                    mPlayer2.Profile = (int)mSettings["player_3"];
+                    mPlayer2.Profile = mSettings["player_3"];
                     AddPawn(mPlayer2);
                     mCamera.SetTarget(mPlayer2);
                     GameLogic.AddPlayer(mPlayer2);
                 }
-                if ((int)mSettings["player_4"] != -1)
+                if (mSettings["player_4"] != -1)
                 {
-                    Vector2 v4 = new Vector2(1300, 1400) + vs;
-                    int m4 = (int)mSettings["player_4"];
-                    if (m4 == 0) mPlayer3 = new KittyPawn(v4, mResources);
-                    else if (m4 == 1) mPlayer3 = new DogPawn(v4, mResources);
-                    else if (m4 == 2) mPlayer3 = new BunnyPawn(v4, mResources);
-                    else mPlayer3 = new LizardPawn(v4, mResources);
+                    Vector2 start = new Vector2(1300, 1400) + vs;
+                    int mChar = mSettings["player_4"];
+                    if (mChar == 0) mPlayer3 = new KittyPawn(start, mResources);
+                    else if (mChar == 1) mPlayer3 = new DogPawn(start, mResources);
+                    else if (mChar == 2) mPlayer3 = new BunnyPawn(start, mResources);
+                    else mPlayer3 = new LizardPawn(start, mResources);
                     mPlayer3.SetControlManager(mControlManagers[3]);
-                    mPlayer3.Profile = (int)mSettings["player_4"];
+                    mPlayer3.Profile = mSettings["player_4"];
                     AddPawn(mPlayer3);
                     mCamera.SetTarget(mPlayer3);
                     GameLogic.AddPlayer(mPlayer3);
                 }
             }
-            else if ((int)mSettings["game_mode" ] == 1 || (int)mSettings["game_mode" ] == 2 )
+            else if (mSettings["game_mode"] == 1 || mSettings["game_mode"] == 2)
             {
                 // Single-player modes put player one's pawn on whichever controller is set as
                 // "main_controller", not always on the first one.
-                Vector2 v1 = new Vector2(423, 1400) + vs;
-                int m1 = (int)mSettings["main_controller"];
-                int m2 = (int)mSettings["player_1"];
-                if (m2 == 0) mPlayer0 = new KittyPawn(v1, mResources);
-                else if (m2 == 1) mPlayer0 = new DogPawn(v1, mResources);
-                else if (m2 == 2) mPlayer0 = new BunnyPawn(v1, mResources);
-                else mPlayer0 = new LizardPawn(v1, mResources);
-                mPlayer0.Profile = m2;
-                mPlayer0.SetControlManager(mControlManagers[m1]);
+                Vector2 start = new Vector2(423, 1400) + vs;
+                int mController = mSettings["main_controller"];
+                int mChar = mSettings["player_1"];
+                if (mChar == 0) mPlayer0 = new KittyPawn(start, mResources);
+                else if (mChar == 1) mPlayer0 = new DogPawn(start, mResources);
+                else if (mChar == 2) mPlayer0 = new BunnyPawn(start, mResources);
+                else mPlayer0 = new LizardPawn(start, mResources);
+                mPlayer0.Profile = mChar;
+                mPlayer0.SetControlManager(mControlManagers[mController]);
                 AddPawn(mPlayer0);
                 mCamera.SetTarget(mPlayer0);
                 GameLogic.AddPlayer(mPlayer0);
             }
             // Lives are set only in story mode. Update copies them back into the settings when the
             // goal is taken, so the next level starts with that count.
-            if ((int)mSettings["game_mode"] == 2)
-                mPlayer0.Lives = (int)mSettings["lives"];
+            if (mSettings["game_mode"] == 2)
+                mPlayer0.Lives = mSettings["lives"];
         }
 
         public override void GetResources(ResourceLibrary mResources)

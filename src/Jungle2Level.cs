@@ -289,7 +289,6 @@ namespace KittyRun
 
             // A player slot of -1 means the seat is empty. Any profile other than 0, 1 or 2 falls
             // through to a lizard.
-            int levelNumber = mSettings["level"];
             if (mSettings["game_mode"] == 0)
             {
                 if (mSettings["player_1"] != -1)
