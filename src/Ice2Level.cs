@@ -382,32 +382,29 @@ namespace KittyRun
             // rate horizontally and the full rate vertically, tracing a figure-eight of radius 135
             // around (1370, 1179).
             float mX = (float)Math.Sin(MathHelper.ToRadians(k * 0.5f)) * 135;
-            float mY = ((float)Math.Cos(MathHelper.ToRadians(k) / 1)) * 135;
+            float mY = (float)Math.Cos(MathHelper.ToRadians(k)) * 135;
             Vector2 mPos = new Vector2(1370 + mX, 1179 + mY);
             mMovingPlatform0.SetPosition(mPos);
 
-            mX = 0;
             // k / 4 gives a slow vertical bob of ±240 around y = 800. One full cycle takes 1440 /
             // 0.6 = 2400 updates.
             mY = (float)Math.Sin(MathHelper.ToRadians(k / 4)) * 240;
-            mPos = new Vector2(1000 + mX, 800 + mY);
+            mPos = new Vector2(1000, 800 + mY);
             mMovingPlatform1.SetPosition(mPos);
 
             // The same sine drives both axes with opposite signs, so platform 2 slides along a
             // diagonal from (1778, 1095) to (2018, 845) and back.
             mX = -(float)Math.Sin(MathHelper.ToRadians(k)) * 120;
-            mY = ((float)Math.Sin(MathHelper.ToRadians(k)) / 1) * 125;
+            mY = (float)Math.Sin(MathHelper.ToRadians(k)) * 125;
             mPos = new Vector2(1898 + mX, 970 + mY);
             mMovingPlatform2.SetPosition(mPos);
 
-            mX = 0;
             mY = (float)Math.Sin(MathHelper.ToRadians(k * 0.5f)) * 230;
-            mPos = new Vector2(545 + mX, 515 + mY);
+            mPos = new Vector2(545, 515 + mY);
             mMovingPlatform3.SetPosition(mPos);
 
-            mX = 0;
             mY = (float)Math.Sin(MathHelper.ToRadians(k * 1.3f)) * 238;
-            mPos = new Vector2(2380 + mX, 515 + mY);
+            mPos = new Vector2(2380, 515 + mY);
             mMovingPlatform4.SetPosition(mPos);
 
             // k grows by 0.6 each update no matter how much time has passed, so platform speed

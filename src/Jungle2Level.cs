@@ -458,34 +458,30 @@ namespace KittyRun
         public override void Update(GameTime mGameTime, ParticleManager mParticleManager, ResourceLibrary mResources, Dictionary<string, int> mSettings)
         {
             float strength = 130;
-            float offsetX = 0;
             // Platform motion is driven by k, which grows by 1.2 per Update call rather than by
             // elapsed time, so the speed follows the update rate. Here the phase is k * 0.5
             // degrees, so one full up-and-down cycle takes k = 720, about 600 updates. The y
             // position swings between 700 and 960 around 830.
             float yOffset = (float)Math.Sin(MathHelper.ToRadians(k * .5f)) * strength;
-            Vector2 newPosition = new Vector2(710 + offsetX, 830 + yOffset);
+            Vector2 newPosition = new Vector2(710, 830 + yOffset);
 
             mMovingPlatform0.SetPosition(newPosition);
 
-            float yOffset2 = 0;
             // The upper lifts run at half the angular rate of the lower ones, with a 180 degree
             // offset so they start out moving opposite to them. The amplitude is 130 * 0.25 =
             // 32.5, so y stays within 367.5 to 432.5, and one cycle takes about 1200 updates.
-            float xOffset2 = (float)Math.Sin(MathHelper.ToRadians(k * .25f + 180)) * (strength * .25f);
-            Vector2 newPosition2 = new Vector2(1110 + yOffset2, 400 + xOffset2);
+            float yOffset2 = (float)Math.Sin(MathHelper.ToRadians(k * .25f + 180)) * (strength * .25f);
+            Vector2 newPosition2 = new Vector2(1110, 400 + yOffset2);
             mMovingPlatform1.SetPosition(newPosition2);
 
-            float yOffset3 = 0;
             // This uses the same phase and amplitude as platform 0, so the two lower lifts always
             // move in step.
-            float xOffset3 = (float)Math.Sin(MathHelper.ToRadians(k * .5f)) * strength;
-            Vector2 newPosition3 = new Vector2(2480 + yOffset3, 830 + xOffset3);
+            float yOffset3 = (float)Math.Sin(MathHelper.ToRadians(k * .5f)) * strength;
+            Vector2 newPosition3 = new Vector2(2480, 830 + yOffset3);
             mMovingPlatform2.SetPosition(newPosition3);
 
-            float yOffset4 = 0;
-            float xOffset4 = (float)Math.Sin(MathHelper.ToRadians(k * .25f + 180)) * (strength * .25f);
-            Vector2 newPosition4 = new Vector2(2035 + yOffset4, 400 + xOffset4);
+            float yOffset4 = (float)Math.Sin(MathHelper.ToRadians(k * .25f + 180)) * (strength * .25f);
+            Vector2 newPosition4 = new Vector2(2035, 400 + yOffset4);
             mMovingPlatform3.SetPosition(newPosition4);
             k += 1.2f;
             float pElapsed = (float)mGameTime.ElapsedGameTime.TotalSeconds;
