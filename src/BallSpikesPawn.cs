@@ -121,14 +121,14 @@ namespace KittyRun {
             // If the ball ever sits exactly on the anchor, dist is zero and normalizing it gives
             // NaN for the rotation.
             dist.Normalize();
-            float r = (float)Math.Atan2((double)dist.Y, (double)dist.X);
+            float r = (float)Math.Atan2(dist.Y, dist.X);
 
             if (mMode == 0) {
                 // Nine links placed at i/9 from ball toward anchor; i never reaches 9, so no link
                 // is drawn on the anchor itself.
                 for (int i = 0; i < 9; i++) {
-                    float nx = MathHelper.Lerp((float)mStart.X, (float)mEnd.X, ((float)i / 9.0f));
-                    float ny = MathHelper.Lerp((float)mStart.Y, (float)mEnd.Y, ((float)i / 9.0f));
+                    float nx = MathHelper.Lerp(mStart.X, mEnd.X, i / 9.0f);
+                    float ny = MathHelper.Lerp(mStart.Y, mEnd.Y, i / 9.0f);
                     Vector2 part = new Vector2(nx, ny);
 
                     // Links share the ball's animation at a fifth of its scale, tinted gray and

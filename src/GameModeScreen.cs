@@ -131,7 +131,7 @@ namespace KittyRun
 
             // Pulse scale between 1.008 and 1.028, period about 63 frames (2π·10); at mLifeTimer 0
             // it is 1.028.
-            float mBound = 1.018f + (float)(Math.Cos((double)(mLifeTimer / 10f)) * .01f);
+            float mBound = 1.018f + (float)(Math.Cos(mLifeTimer / 10f) * .01f);
             if (mCurrentOption == 0)
             {
                 mSurvivalBoxScale = mBound;
@@ -173,13 +173,13 @@ namespace KittyRun
         {
             mSpriteBatch.GraphicsDevice.Clear(Color.White);
 
-            Vector2 mMPMiddle = new Vector2((float)mMultiPlayerBox.Width, (float)mMultiPlayerBox.Height) / 2f;
-            Vector2 mSurvivalMiddle = new Vector2((float)mSurvivalBox.Width, (float)mSurvivalBox.Height) / 2f;
-            Vector2 mTimeMiddle = new Vector2((float)mTimeAttackBox.Width, (float)mTimeAttackBox.Height) / 2f;
+            Vector2 mMPMiddle = new Vector2(mMultiPlayerBox.Width, mMultiPlayerBox.Height) / 2f;
+            Vector2 mSurvivalMiddle = new Vector2(mSurvivalBox.Width, mSurvivalBox.Height) / 2f;
+            Vector2 mTimeMiddle = new Vector2(mTimeAttackBox.Width, mTimeAttackBox.Height) / 2f;
 
             float mScale = .96f;
 
-            Vector2 mBackgroundMiddle = new Vector2((float)mBackground.Width, (float)mBackground.Height) / 2f;
+            Vector2 mBackgroundMiddle = new Vector2(mBackground.Width, mBackground.Height) / 2f;
 
             // Drift of ±0.01 around screen centre; the two different rates keep the overlay from
             // tracing a simple circle.

@@ -185,8 +185,8 @@ namespace KittyRun
 			// move the same way.
 			const float mSpeedB = 0.043f;
 			const float mRadius = 0.01f;
-			float u = (float)Math.Sin((double)(mLifeTimer * mSpeed)) * mRadius;
-			float v = (float)Math.Cos((double)(mLifeTimer * mSpeedB)) * mRadius;
+			float u = (float)Math.Sin(mLifeTimer * mSpeed) * mRadius;
+			float v = (float)Math.Cos(mLifeTimer * mSpeedB) * mRadius;
 			u += 0.5f;
 			v += 0.5f;
 

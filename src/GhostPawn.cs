@@ -87,7 +87,7 @@ namespace KittyRun
             // component is negative.
             Vector2 mDirection = -this.mForce;
             mDirection.Normalize();
-            float mAngle = (float)Math.Atan2((Double)mDirection.Y, (Double)mDirection.X);
+            float mAngle = (float)Math.Atan2(mDirection.Y, mDirection.X);
             Color mDrawColor = new Color((byte)255, (byte)255, (byte)255, (byte)(255 * mAlpha));
             Animation mAnimation = mResources.GetAnimation(mAnimationNames[0]);
             SpriteEffects mSpriteEffects = SpriteEffects.None;

@@ -113,10 +113,10 @@ namespace KittyRun
             int wid,hei;
             DisplayMode mode = GraphicsAdapter.DefaultAdapter.CurrentDisplayMode;
             
-            wid = (int) mode.Width;
-            hei = (int) GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Height;
+            wid = mode.Width;
+            hei = GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Height;
             
-            mOutputAspectRatio = (float)hei / (float)wid;
+            mOutputAspectRatio = (float)hei / wid;
 
             // The measured display ratio computed just above is overwritten, so the back buffer is
             // always 16:9 whatever the monitor reports.
@@ -126,7 +126,7 @@ namespace KittyRun
             // 0.5625).
             mScreenHeight = (int)(mScreenWidth * mOutputAspectRatio);
             
-            Vector2 mWindowSize = new Vector2((float)mScreenWidth, (float)mScreenHeight);
+            Vector2 mWindowSize = new Vector2(mScreenWidth, mScreenHeight);
             
             mGraphics.PreferredBackBufferWidth = mScreenWidth;
             mGraphics.PreferredBackBufferHeight = mScreenHeight;

@@ -76,11 +76,11 @@ namespace KittyRun
 
         public override void Draw(SpriteBatch mSpriteBatch, Camera mCamera, ResourceLibrary mResources)
         {
-            float yPos = (float)Math.Sin((double)mAngle) * 0.01f;
+            float yPos = (float)Math.Sin(mAngle) * 0.01f;
             // The rates 0.9 and 1.07 keep the two axis scales out of step, so each stays between
             // 0.75 and 0.85 but the stretch keeps changing.
-            float width = (float)Math.Sin((double)((mAngle * 0.9f))) * 0.05f;
-            float height = (float)Math.Sin((double)((mAngle * 1.07f))) * 0.05f;
+            float width = (float)Math.Sin(mAngle * 0.9f) * 0.05f;
+            float height = (float)Math.Sin(mAngle * 1.07f) * 0.05f;
             // The bob only advances once loading has been requested. At 5 degrees per draw, one
             // vertical cycle takes 72 draws.
             if (mContentLoaded) mAngle+=MathHelper.ToRadians(5.0f);

@@ -144,7 +144,7 @@ namespace KittyRun {
 
             // The selected icon's scale swings between 1.008 and 1.028, one full cycle about every
             // 63 updates.
-            float mLevelScalerRate = 1.018f + (float)(Math.Cos((float)(mLifeTimer) / 10.0f) * 0.01f);
+            float mLevelScalerRate = 1.018f + (float)(Math.Cos(mLifeTimer / 10.0f) * 0.01f);
 
             if (mCurrentOption == 0) {
                 mLevel0Color = Color.White;
@@ -192,7 +192,7 @@ namespace KittyRun {
                 // Five positions at 72-degree steps, starting straight up (index 0 at 0.5, 0.24)
                 // and going clockwise. X radius 0.32 and Y radius 0.26 give an ellipse in screen
                 // fractions.
-                float mAngle = MathHelper.ToRadians(((float)i / (float)5) * 360.0f);
+                float mAngle = MathHelper.ToRadians(((float)i / 5) * 360.0f);
                 float mButtonXOffset = (float)Math.Sin(mAngle) * 0.32f;
                 float mButtonYOffset = (float)Math.Cos(mAngle) * 0.26f;
                 mCurrentPawnButtonLocations[i] =

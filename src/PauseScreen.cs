@@ -194,9 +194,9 @@ namespace KittyRun
 
             mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
             
-            Vector2 middle0 = new Vector2((float)mBackground.Width, (float)mBackground.Height) / 2f;
-            Vector2 mMamaMiddle = new Vector2((float)mText0.Width, (float)mText0.Height) / 2f;
-            Vector2 miniMamaMiddle = new Vector2((float)mText1.Width, (float)mText1.Height) / 2f;
+            Vector2 middle0 = new Vector2(mBackground.Width, mBackground.Height) / 2f;
+            Vector2 mMamaMiddle = new Vector2(mText0.Width, mText0.Height) / 2f;
+            Vector2 miniMamaMiddle = new Vector2(mText1.Width, mText1.Height) / 2f;
 
             float mCosTimer = (float)Math.Sin(mLifeTimer * .03f) * .01f;
             float mSinTimer = (float)Math.Cos(mLifeTimer * .043f) * .01f;

@@ -218,13 +218,13 @@ namespace KittyRun
 
             // The box and background are centred on their positions by using half their size as
             // the origin.
-            Vector2 mOrigin = new Vector2((float)mPlayerBoxes[0].Width, (float)mPlayerBoxes[0].Height) / 2.0f;
-            Vector2 mSponsorOrigin = new Vector2((float)mBackground.Width, (float)mBackground.Height) / 2.0f;
+            Vector2 mOrigin = new Vector2(mPlayerBoxes[0].Width, mPlayerBoxes[0].Height) / 2.0f;
+            Vector2 mSponsorOrigin = new Vector2(mBackground.Width, mBackground.Height) / 2.0f;
 
             // Two slightly different frequencies make the faint copy of the background drift in a
             // slow, non-repeating wobble of about ±1% of the screen around the centre.
-            float x = (float)Math.Sin((double)((float)mLifeTimer2 * 0.03f)) * 0.01f;
-            float y = (float)Math.Cos((double)((float)mLifeTimer2 * 0.043f)) * 0.01f;
+            float x = (float)Math.Sin(mLifeTimer2 * 0.03f) * 0.01f;
+            float y = (float)Math.Cos(mLifeTimer2 * 0.043f) * 0.01f;
             x += 0.5f;
             y += 0.5f;
 
@@ -243,7 +243,7 @@ namespace KittyRun
                 mCamera.DrawUI(mSpriteBatch, mPlayerBoxes[i], mBoxPositions[0], Color.White, 0.0f, mOrigin, new Vector2(0.65f), SpriteEffects.None);
 
                 int id = mCurrentPortrait[i];
-                Vector2 mPortraitOrigin = new Vector2((float)mPortrait[id].Width, (float)mPortrait[id].Height) / 2.0f;
+                Vector2 mPortraitOrigin = new Vector2(mPortrait[id].Width, mPortrait[id].Height) / 2.0f;
 
                 float mYOffset = 0.0f;
                 byte mAlpha = 0x00;

@@ -116,13 +116,13 @@ namespace KittyRun
             mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
 
             // "Warp speed" effect
-            Vector2 backOrigin = new Vector2((float)mBackground.Width, (float)mBackground.Height) * 0.5f;
+            Vector2 backOrigin = new Vector2(mBackground.Width, mBackground.Height) * 0.5f;
             // The offset is a sine wave of amplitude 0.01 of the screen, so the overlay drifts at
             // most 1% either way around the center.
-            float offX = ((float)Math.Sin((double)(mLifeTimer * 0.03f)) * 0.01f);
+            float offX = ((float)Math.Sin(mLifeTimer * 0.03f) * 0.01f);
             // The different rate (0.043 against 0.03) keeps the X and Y motion out of phase, so
             // the overlay traces a wandering loop instead of a straight line.
-            float offY = ((float)Math.Cos((double)(mLifeTimer * 0.043f)) * 0.01f);
+            float offY = ((float)Math.Cos(mLifeTimer * 0.043f) * 0.01f);
             offX = offX + 0.5f;
             offY = offY + 0.5f;
             mCamera.DrawUI(mSpriteBatch, mBackground, new Vector2(0.5f, 0.5f), Color.Honeydew, 0, backOrigin, new Vector2(1.0f, 1.0f), SpriteEffects.None);
@@ -131,7 +131,7 @@ namespace KittyRun
             mCamera.DrawUI(mSpriteBatch, mBackground, new Vector2(offX, offY), new Color(255, 255, 255, 64), 0, backOrigin, new Vector2(1.1f, 1.1f), SpriteEffects.None);
 
             // Story picture
-            Vector2 storyOrigin = new Vector2((float)mStory.Width, (float)mStory.Height) * 0.5f;
+            Vector2 storyOrigin = new Vector2(mStory.Width, mStory.Height) * 0.5f;
             mCamera.DrawUI(mSpriteBatch, mStory, new Vector2(0.53f, 0.5f), Color.White, 0,
                 storyOrigin,
                 new Vector2(0.8f),

@@ -272,9 +272,9 @@ namespace KittyRun.Engine
                 // ASCII '0' is 48, so each character maps to a digit index 0-9. mDigits must hold
                 // at least 10 textures.
                 int id = ba[i] - 48;
-                mOrigin = new Vector2((float)mDigits[id].Width, (float)mDigits[id].Height) / 2.0f;
+                mOrigin = new Vector2(mDigits[id].Width, mDigits[id].Height) / 2.0f;
 
-                this.DrawUI(mSpriteBatch, mDigits[id], mLocation + new Vector2((float)(i) * mSpacing * mScale, 0), mColor, 0.0f, mOrigin, new Vector2(mScale), SpriteEffects.None);
+                this.DrawUI(mSpriteBatch, mDigits[id], mLocation + new Vector2(i * mSpacing * mScale, 0), mColor, 0.0f, mOrigin, new Vector2(mScale), SpriteEffects.None);
             }
 
         }
@@ -296,8 +296,8 @@ namespace KittyRun.Engine
             for (int i = 0; i < ba.Length; i++)
             {
                 int id = ba[i] - 48;
-                mOrigin = new Vector2((float)mDigits[id].Width, (float)mDigits[id].Height) / 2.0f;
-                this.DrawUI(mSpriteBatch, mDigits[id], mLocation + new Vector2((float)(i) * mSpacing * mScale, 0), mColor, 0.0f, mOrigin, new Vector2(mScale), SpriteEffects.None);
+                mOrigin = new Vector2(mDigits[id].Width, mDigits[id].Height) / 2.0f;
+                this.DrawUI(mSpriteBatch, mDigits[id], mLocation + new Vector2(i * mSpacing * mScale, 0), mColor, 0.0f, mOrigin, new Vector2(mScale), SpriteEffects.None);
             }
 
         }

@@ -88,7 +88,7 @@ namespace KittyRun.Engine.LevelGeometry
             Texture2D mCircleTexture = mResources.GetTexture("testcircle");
             // Scales the texture so its width equals the scaled diameter, e.g. a 64 px texture
             // with radius 32 at scale 1 gives 1.0.
-            Vector2 mScaleFactor = new Vector2(1.0f / (float)mCircleTexture.Width * mRadius * 2f * mScale);
+            Vector2 mScaleFactor = new Vector2(1.0f / mCircleTexture.Width * mRadius * 2f * mScale);
 
             mCamera.DrawSprite(mSpriteBatch,
                             mCircleTexture,
