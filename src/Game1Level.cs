@@ -204,7 +204,7 @@ namespace KittyRun
             StartGame(mSettings, mWorld, mCamera, mControlManagers, mResources);
 
             //game0
-            if (mGameMode == 0)
+            if (mGameMode == (int)GameMode.Normal)
             {
                 // The arcade timer counts down in seconds of game time, 350 here and 650 in time
                 // trial.
@@ -224,7 +224,7 @@ namespace KittyRun
                 AddPowerUps(mResources);
             }
             //game1
-            else if (mGameMode == 1)
+            else if (mGameMode == (int)GameMode.TimeTrial)
             {
                 mGameTimer = 650;
 
@@ -236,7 +236,7 @@ namespace KittyRun
                 mPathCount = 1;
             }
             //game2
-            else if (mGameMode == 2)
+            else if (mGameMode == (int)GameMode.Levels)
             {
                 // Story mode has no time limit. The timer starts at -1 and keeps falling, and mode
                 // 2 never checks it. It is still written to game_timer every update.
@@ -300,17 +300,17 @@ namespace KittyRun
         public void StartGame(Dictionary<string, int> mSettings, World mWorld, Camera mCamera, ControlManager[] mControlManagers, ResourceLibrary mResources)
         {
             //players logic
-            if (mSettings["game_mode"] == 0)
+            if (mSettings["game_mode"] == (int)GameMode.Normal)
             {
                 //left loader0
                 if (mSettings["player_1"] != -1)
                 {
                     Vector2 p0 = new Vector2(2441.836f, 1514);
-                    if (mSettings["player_1"] == 0)
+                    if (mSettings["player_1"] == (int)PlayerPawn.PawnType.Kitty)
                         mPlayer0 = new KittyPawn(p0, mResources);
-                    else if (mSettings["player_1"] == 1)
+                    else if (mSettings["player_1"] == (int)PlayerPawn.PawnType.Doggy)
                         mPlayer0 = new DogPawn(p0, mResources);
-                    else if (mSettings["player_1"] == 2)
+                    else if (mSettings["player_1"] == (int)PlayerPawn.PawnType.Bunny)
                         mPlayer0 = new BunnyPawn(p0, mResources);
                     else
                         mPlayer0 = new LizardPawn(p0, mResources);
@@ -333,11 +333,11 @@ namespace KittyRun
                 if (mSettings["player_2"] != -1)
                 {
                     Vector2 p1 = new Vector2(2178.781f, 1514);
-                    if (mSettings["player_2"] == 0)
+                    if (mSettings["player_2"] == (int)PlayerPawn.PawnType.Kitty)
                         mPlayer1 = new KittyPawn(p1, mResources);
-                    else if (mSettings["player_2"] == 1)
+                    else if (mSettings["player_2"] == (int)PlayerPawn.PawnType.Doggy)
                         mPlayer1 = new DogPawn(p1, mResources);
-                    else if (mSettings["player_2"] == 2)
+                    else if (mSettings["player_2"] == (int)PlayerPawn.PawnType.Bunny)
                         mPlayer1 = new BunnyPawn(p1, mResources);
                     else
                         mPlayer1 = new LizardPawn(p1, mResources);
@@ -353,11 +353,11 @@ namespace KittyRun
                 if (mSettings["player_3"] != -1)
                 {
                     Vector2 p2 = new Vector2(1764.104f, 1514);
-                    if (mSettings["player_3"] == 0)
+                    if (mSettings["player_3"] == (int)PlayerPawn.PawnType.Kitty)
                         mPlayer2 = new KittyPawn(p2, mResources);
-                    else if (mSettings["player_3"] == 1)
+                    else if (mSettings["player_3"] == (int)PlayerPawn.PawnType.Doggy)
                         mPlayer2 = new DogPawn(p2, mResources);
-                    else if (mSettings["player_3"] == 2)
+                    else if (mSettings["player_3"] == (int)PlayerPawn.PawnType.Bunny)
                         mPlayer2 = new BunnyPawn(p2, mResources);
                     else
                         mPlayer2 = new LizardPawn(p2, mResources);
@@ -374,11 +374,11 @@ namespace KittyRun
                 if (mSettings["player_4"] != -1)
                 {
                     Vector2 p3 = new Vector2(2039.452f, 1514);
-                    if (mSettings["player_4"] == 0)
+                    if (mSettings["player_4"] == (int)PlayerPawn.PawnType.Kitty)
                         mPlayer3 = new KittyPawn(p3, mResources);
-                    else if (mSettings["player_4"] == 1)
+                    else if (mSettings["player_4"] == (int)PlayerPawn.PawnType.Doggy)
                         mPlayer3 = new DogPawn(p3, mResources);
-                    else if (mSettings["player_4"] == 2)
+                    else if (mSettings["player_4"] == (int)PlayerPawn.PawnType.Bunny)
                         mPlayer3 = new BunnyPawn(p3, mResources);
                     else
                         mPlayer3 = new LizardPawn(p3, mResources);
@@ -390,18 +390,18 @@ namespace KittyRun
                     GameLogic.AddPlayer(mPlayer3);
                 }            
             }
-            else if (mSettings["game_mode"] == 1 || mSettings["game_mode"] == 2)
+            else if (mSettings["game_mode"] == (int)GameMode.TimeTrial || mSettings["game_mode"] == (int)GameMode.Levels)
             {
                 Vector2 p0 = new Vector2(2650, 1486);
                 // In single-player modes the pawn is driven by whichever controller is named in
                 // main_controller, not always controller 0.
                 int mainControllerId = mSettings["main_controller"];
                 
-                if (mSettings["player_1"] == 0)
+                if (mSettings["player_1"] == (int)PlayerPawn.PawnType.Kitty)
                     mPlayer0 = new KittyPawn(p0, mResources);
-                else if (mSettings["player_1"] == 1)
+                else if (mSettings["player_1"] == (int)PlayerPawn.PawnType.Doggy)
                     mPlayer0 = new DogPawn(p0, mResources);
-                else if (mSettings["player_1"] == 2)
+                else if (mSettings["player_1"] == (int)PlayerPawn.PawnType.Bunny)
                     mPlayer0 = new BunnyPawn(p0, mResources);
                 else
                     mPlayer0 = new LizardPawn(p0, mResources);
@@ -413,7 +413,7 @@ namespace KittyRun
             }
 
             //transfer lives.
-            if (mSettings["game_mode"] == 2)
+            if (mSettings["game_mode"] == (int)GameMode.Levels)
             {
                 // Story mode brings remaining lives over from the previous run, which Update saved
                 // into mSettings when the goal was reached.
@@ -515,7 +515,7 @@ namespace KittyRun
 
             //Game code
             //Arcade
-            if (mGameMode == 0)
+            if (mGameMode == (int)GameMode.Normal)
             {
                 //Check goal
                 if (mGoal != null && mGoal.GetCollected())
@@ -533,7 +533,7 @@ namespace KittyRun
                 }
             }
             //Time Trial
-            else if (mGameMode == 1)
+            else if (mGameMode == (int)GameMode.TimeTrial)
             {
                 //check path
                 if (mPathTarget != null && mPathTarget.Deleted)
@@ -564,7 +564,7 @@ namespace KittyRun
                     mSettings["show_menus"] = 5;
                 }
             }
-            else if (mGameMode == 2)
+            else if (mGameMode == (int)GameMode.Levels)
             {
                 //check goal
                 if (mGoal != null && mGoal.GetCollected())

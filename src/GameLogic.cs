@@ -295,7 +295,7 @@ namespace KittyRun
                 mCamera.DrawUI(mSpriteBatch, mPlayerHubs[profile], posHub, new Color(255, 255, 255, 168), 0, originHub, new Vector2(0.5f), SpriteEffects.None);
 
                 // draw score
-                if (mGameMode != 2)
+                if (mGameMode != (int)GameMode.Levels)
                 {
                     // In every mode except 2 the score is drawn just right of and below the hub
                     // position, with alpha 192.
@@ -313,7 +313,7 @@ namespace KittyRun
                 string powerup = mPlayers[player].PowerUp;
 
                 // draw lives if survival
-                if (mGameMode == 2)
+                if (mGameMode == (int)GameMode.Levels)
                 {
                     // Centres each life icon on its draw point.
                     Vector2 originLife = new Vector2(mLife.Width, mLife.Height) / 2;
@@ -401,7 +401,7 @@ namespace KittyRun
             }
 
             // draw game timer
-            if (mGameMode == 0)
+            if (mGameMode == (int)GameMode.Normal)
             {
                 // Mode 0 shows the stored timer value as a plain number at the bottom-left HUD
                 // point.
@@ -414,7 +414,7 @@ namespace KittyRun
                     0.3f,
                     Color.White);
             }
-            else if (mGameMode == 1)
+            else if (mGameMode == (int)GameMode.TimeTrial)
             {
                 // Mode 1 reads the time from the first player only. Timer is treated as
                 // milliseconds.

@@ -111,12 +111,12 @@ namespace KittyRun
                 mResources.GetSoundEffect(mSoundSelect).Play();
                 if (mCurrentOption == 0)
                 {
-                    mSettings["game_mode"] = 0;
+                    mSettings["game_mode"] = (int)GameMode.Normal;
                     mNewScreen = "multi_level_select_screen";
                 }
                 else if (mCurrentOption == 1)
                 {
-                    mSettings["game_mode"] = 1;
+                    mSettings["game_mode"] = (int)GameMode.TimeTrial;
                     mNewScreen = "level_select_screen";
                 }
                 else if (mCurrentOption == 2)
@@ -124,7 +124,7 @@ namespace KittyRun
                     // Story mode starts a fresh run: first iteration and 3 lives.
                     mSettings["story_iteration"] = 0;
                     mSettings["lives"] = 3;
-                    mSettings["game_mode"] = 2;
+                    mSettings["game_mode"] = (int)GameMode.Levels;
                     mNewScreen = "story_start_screen";
                 }
             }

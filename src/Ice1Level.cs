@@ -129,7 +129,7 @@ namespace KittyRun
             // Players must exist before the mode setup, because time trial and story point
             // mPlayer0 at targets.
             this.StartGame(mSettings, mWorld, mCamera, mControlManagers, mResources);
-            if (this.mGameMode == 0)
+            if (this.mGameMode == (int)GameMode.Normal)
             {
                 this.mGameTimer = 260f;
                 this.mGoal = new GoalPawn(new Vector2(2450f, 176f), mResources);
@@ -139,7 +139,7 @@ namespace KittyRun
                 this.AddCoinGroup(new Vector2(2450f, 707f), mResources);
                 this.AddPowerUps(mResources);
             }
-            else if (this.mGameMode == 1)
+            else if (this.mGameMode == (int)GameMode.TimeTrial)
             {
                 this.mGameTimer = 650f;
                 this.mPathTarget = new CoinPawn(this.mTimeTrialPath[0], false, mResources);
@@ -149,7 +149,7 @@ namespace KittyRun
                 this.AddPawn(this.mPathTarget);
                 this.mPathCount = 1;
             }
-            else if (this.mGameMode == 2)
+            else if (this.mGameMode == (int)GameMode.Levels)
             {
                 this.mGameTimer = -1f;
                 this.mGoal = new GoalPawn(new Vector2(2450f, 176f), mResources);
@@ -236,7 +236,7 @@ namespace KittyRun
         public void StartGame(Dictionary<string, int> mSettings, World mWorld, Camera mCamera, ControlManager[] mControlManagers, ResourceLibrary mResources)
         {
             float startY = 1600f;
-            if (mSettings["game_mode"] == 0)
+            if (mSettings["game_mode"] == (int)GameMode.Normal)
             {
                 if (mSettings["player_1"] != -1)
                 {
@@ -244,15 +244,15 @@ namespace KittyRun
                     int mChar = mSettings["player_1"];
                     // Profile 0 is Kitty, 1 is Dog and 2 is Bunny. Any other value, including an
                     // unexpected one, becomes Lizard.
-                    if (mChar == 0)
+                    if (mChar == (int)PlayerPawn.PawnType.Kitty)
                     {
                         this.mPlayer0 = new KittyPawn(start, mResources);
                     }
-                    else if (mChar == 1)
+                    else if (mChar == (int)PlayerPawn.PawnType.Doggy)
                     {
                         this.mPlayer0 = new DogPawn(start, mResources);
                     }
-                    else if (mChar == 2)
+                    else if (mChar == (int)PlayerPawn.PawnType.Bunny)
                     {
                         this.mPlayer0 = new BunnyPawn(start, mResources);
                     }
@@ -274,15 +274,15 @@ namespace KittyRun
                 {
                     Vector2 start = new Vector2(1853f, startY);
                     int mChar = mSettings["player_2"];
-                    if (mChar == 0)
+                    if (mChar == (int)PlayerPawn.PawnType.Kitty)
                     {
                         this.mPlayer1 = new KittyPawn(start, mResources);
                     }
-                    else if (mChar == 1)
+                    else if (mChar == (int)PlayerPawn.PawnType.Doggy)
                     {
                         this.mPlayer1 = new DogPawn(start, mResources);
                     }
-                    else if (mChar == 2)
+                    else if (mChar == (int)PlayerPawn.PawnType.Bunny)
                     {
                         this.mPlayer1 = new BunnyPawn(start, mResources);
                     }
@@ -301,15 +301,15 @@ namespace KittyRun
                 {
                     Vector2 start = new Vector2(853f, startY);
                     int mChar = mSettings["player_3"];
-                    if (mChar == 0)
+                    if (mChar == (int)PlayerPawn.PawnType.Kitty)
                     {
                         this.mPlayer2 = new KittyPawn(start, mResources);
                     }
-                    else if (mChar == 1)
+                    else if (mChar == (int)PlayerPawn.PawnType.Doggy)
                     {
                         this.mPlayer2 = new DogPawn(start, mResources);
                     }
-                    else if (mChar == 2)
+                    else if (mChar == (int)PlayerPawn.PawnType.Bunny)
                     {
                         this.mPlayer2 = new BunnyPawn(start, mResources);
                     }
@@ -328,15 +328,15 @@ namespace KittyRun
                 {
                     Vector2 start = new Vector2(2253f, startY);
                     int mChar = mSettings["player_4"];
-                    if (mChar == 0)
+                    if (mChar == (int)PlayerPawn.PawnType.Kitty)
                     {
                         this.mPlayer3 = new KittyPawn(start, mResources);
                     }
-                    else if (mChar == 1)
+                    else if (mChar == (int)PlayerPawn.PawnType.Doggy)
                     {
                         this.mPlayer3 = new DogPawn(start, mResources);
                     }
-                    else if (mChar == 2)
+                    else if (mChar == (int)PlayerPawn.PawnType.Bunny)
                     {
                         this.mPlayer3 = new BunnyPawn(start, mResources);
                     }
@@ -352,22 +352,22 @@ namespace KittyRun
                     GameLogic.AddPlayer(this.mPlayer3);
                 }
             }
-            else if (mSettings["game_mode"] == 1 || mSettings["game_mode"] == 2)
+            else if (mSettings["game_mode"] == (int)GameMode.TimeTrial || mSettings["game_mode"] == (int)GameMode.Levels)
             {
                 Vector2 start = new Vector2(723f, startY);
                 // In single-player modes, player one uses the controller chosen in
                 // "main_controller", not necessarily slot 0.
                 int mController = mSettings["main_controller"];
                 int mChar = mSettings["player_1"];
-                if (mChar == 0)
+                if (mChar == (int)PlayerPawn.PawnType.Kitty)
                 {
                     this.mPlayer0 = new KittyPawn(start, mResources);
                 }
-                else if (mChar == 1)
+                else if (mChar == (int)PlayerPawn.PawnType.Doggy)
                 {
                     this.mPlayer0 = new DogPawn(start, mResources);
                 }
-                else if (mChar == 2)
+                else if (mChar == (int)PlayerPawn.PawnType.Bunny)
                 {
                     this.mPlayer0 = new BunnyPawn(start, mResources);
                 }
@@ -382,7 +382,7 @@ namespace KittyRun
                 mCamera.SetTarget(this.mPlayer0);
                 GameLogic.AddPlayer(this.mPlayer0);
             }
-            if (mSettings["game_mode"] == 2)
+            if (mSettings["game_mode"] == (int)GameMode.Levels)
             {
                 this.mPlayer0.Lives = mSettings["lives"];
             }
@@ -444,7 +444,7 @@ namespace KittyRun
             // The cast truncates toward zero, so -0.5 is shown as 0 while the mode's "< 0" check
             // below already fires.
             mSettings["game_timer"] = (int)this.mGameTimer;
-            if (this.mGameMode == 0)
+            if (this.mGameMode == (int)GameMode.Normal)
             {
                 // In versus the goal is reset instead of ending the round, so the round keeps
                 // going until the timer runs out.
@@ -458,7 +458,7 @@ namespace KittyRun
                     mSettings["show_menus"] = 0;
                 }
             }
-            else if (this.mGameMode == 1)
+            else if (this.mGameMode == (int)GameMode.TimeTrial)
             {
                 // A path coin marks the finish of one leg. Once it is deleted, the next coin is
                 // spawned from the list, or the run ends when none are left.
@@ -486,7 +486,7 @@ namespace KittyRun
                     mSettings["show_menus"] = 5;
                 }
             }
-            else if (this.mGameMode == 2)
+            else if (this.mGameMode == (int)GameMode.Levels)
             {
                 // Story progress carries the remaining lives forward in settings so the next level
                 // can restore them.

@@ -199,7 +199,7 @@ namespace KittyRun
 
             // mGameMode is read here but never set in this class; StartGame reads "game_mode" from
             // the settings directly.
-            if (mGameMode == 0)
+            if (mGameMode == (int)GameMode.Normal)
             {
                 mGameTimer = 350;
 
@@ -212,7 +212,7 @@ namespace KittyRun
 
                 AddPowerUps(mResources);
             }
-            else if (mGameMode == 1)
+            else if (mGameMode == (int)GameMode.TimeTrial)
             {
                 mGameTimer = 650;
 
@@ -313,16 +313,16 @@ namespace KittyRun
         /// </summary>
         public void StartGame(Dictionary<string, int> mSettings, World mWorld, Camera mCamera, ControlManager[] mControlManagers, ResourceLibrary mResources)
         {
-            if (mSettings["game_mode"] == 0)
+            if (mSettings["game_mode"] == (int)GameMode.Normal)
             {
                 // A value of -1 means the slot is empty. Any number not 0, 1 or 2 gives a lizard.
                 if (mSettings["player_1"] != -1)
                 {
                     Vector2 start = new Vector2(423, 1400) + vs;
                     int mChar = mSettings["player_1"];
-                    if (mChar == 0) mPlayer0 = new KittyPawn(start, mResources);
-                    else if (mChar == 1) mPlayer0 = new DogPawn(start, mResources);
-                    else if (mChar == 2) mPlayer0 = new BunnyPawn(start, mResources);
+                    if (mChar == (int)PlayerPawn.PawnType.Kitty) mPlayer0 = new KittyPawn(start, mResources);
+                    else if (mChar == (int)PlayerPawn.PawnType.Doggy) mPlayer0 = new DogPawn(start, mResources);
+                    else if (mChar == (int)PlayerPawn.PawnType.Bunny) mPlayer0 = new BunnyPawn(start, mResources);
                     else mPlayer0 = new LizardPawn(start, mResources);
                     // Players 1 and 2 use the ControllerMode slots, while players 3 and 4 index
                     // the control managers directly with 2 and 3.
@@ -338,9 +338,9 @@ namespace KittyRun
                 {
                     Vector2 start = new Vector2(1023, 1400) + vs;
                     int mChar = mSettings["player_2"];
-                    if (mChar == 0) mPlayer1 = new KittyPawn(start, mResources);
-                    else if (mChar == 1) mPlayer1 = new DogPawn(start, mResources);
-                    else if (mChar == 2) mPlayer1 = new BunnyPawn(start, mResources);
+                    if (mChar == (int)PlayerPawn.PawnType.Kitty) mPlayer1 = new KittyPawn(start, mResources);
+                    else if (mChar == (int)PlayerPawn.PawnType.Doggy) mPlayer1 = new DogPawn(start, mResources);
+                    else if (mChar == (int)PlayerPawn.PawnType.Bunny) mPlayer1 = new BunnyPawn(start, mResources);
                     else mPlayer1 = new LizardPawn(start, mResources);
                     mPlayer1.SetControlManager(mControlManagers[(int)ControllerMode.Player2]);
                     mPlayer1.Profile = mSettings["player_2"];
@@ -353,9 +353,9 @@ namespace KittyRun
                 {
                     Vector2 start = new Vector2(1200, 1400) + vs;
                     int mChar = mSettings["player_3"];
-                    if (mChar == 0) mPlayer2 = new KittyPawn(start, mResources);
-                    else if (mChar == 1) mPlayer2 = new DogPawn(start, mResources);
-                    else if (mChar == 2) mPlayer2 = new BunnyPawn(start, mResources);
+                    if (mChar == (int)PlayerPawn.PawnType.Kitty) mPlayer2 = new KittyPawn(start, mResources);
+                    else if (mChar == (int)PlayerPawn.PawnType.Doggy) mPlayer2 = new DogPawn(start, mResources);
+                    else if (mChar == (int)PlayerPawn.PawnType.Bunny) mPlayer2 = new BunnyPawn(start, mResources);
                     else mPlayer2 = new LizardPawn(start, mResources);
                     mPlayer2.SetControlManager(mControlManagers[2]);
                     mPlayer2.Profile = mSettings["player_3"];
@@ -367,9 +367,9 @@ namespace KittyRun
                 {
                     Vector2 start = new Vector2(1300, 1400) + vs;
                     int mChar = mSettings["player_4"];
-                    if (mChar == 0) mPlayer3 = new KittyPawn(start, mResources);
-                    else if (mChar == 1) mPlayer3 = new DogPawn(start, mResources);
-                    else if (mChar == 2) mPlayer3 = new BunnyPawn(start, mResources);
+                    if (mChar == (int)PlayerPawn.PawnType.Kitty) mPlayer3 = new KittyPawn(start, mResources);
+                    else if (mChar == (int)PlayerPawn.PawnType.Doggy) mPlayer3 = new DogPawn(start, mResources);
+                    else if (mChar == (int)PlayerPawn.PawnType.Bunny) mPlayer3 = new BunnyPawn(start, mResources);
                     else mPlayer3 = new LizardPawn(start, mResources);
                     mPlayer3.SetControlManager(mControlManagers[3]);
                     mPlayer3.Profile = mSettings["player_4"];
@@ -378,16 +378,16 @@ namespace KittyRun
                     GameLogic.AddPlayer(mPlayer3);
                 }
             }
-            else if (mSettings["game_mode"] == 1 || mSettings["game_mode"] == 2)
+            else if (mSettings["game_mode"] == (int)GameMode.TimeTrial || mSettings["game_mode"] == (int)GameMode.Levels)
             {
                 // Single-player modes put player one's pawn on whichever controller is set as
                 // "main_controller", not always on the first one.
                 Vector2 start = new Vector2(423, 1400) + vs;
                 int mController = mSettings["main_controller"];
                 int mChar = mSettings["player_1"];
-                if (mChar == 0) mPlayer0 = new KittyPawn(start, mResources);
-                else if (mChar == 1) mPlayer0 = new DogPawn(start, mResources);
-                else if (mChar == 2) mPlayer0 = new BunnyPawn(start, mResources);
+                if (mChar == (int)PlayerPawn.PawnType.Kitty) mPlayer0 = new KittyPawn(start, mResources);
+                else if (mChar == (int)PlayerPawn.PawnType.Doggy) mPlayer0 = new DogPawn(start, mResources);
+                else if (mChar == (int)PlayerPawn.PawnType.Bunny) mPlayer0 = new BunnyPawn(start, mResources);
                 else mPlayer0 = new LizardPawn(start, mResources);
                 mPlayer0.Profile = mChar;
                 mPlayer0.SetControlManager(mControlManagers[mController]);
@@ -397,7 +397,7 @@ namespace KittyRun
             }
             // Lives are set only in story mode. Update copies them back into the settings when the
             // goal is taken, so the next level starts with that count.
-            if (mSettings["game_mode"] == 2)
+            if (mSettings["game_mode"] == (int)GameMode.Levels)
                 mPlayer0.Lives = mSettings["lives"];
         }
 
@@ -433,7 +433,7 @@ namespace KittyRun
             // shows as 0.
             mSettings["game_timer"] = (int)mGameTimer;
 
-            if (mGameMode == 0)
+            if (mGameMode == (int)GameMode.Normal)
             {
 
                 // In coin mode, taking the goal resets both the goal and the players, so the round
@@ -449,7 +449,7 @@ namespace KittyRun
                     mSettings["show_menus"] = (int)LevelMode.Acquire;
                 }
             }
-            else if (mGameMode == 1)
+            else if (mGameMode == (int)GameMode.TimeTrial)
             {
                 //goal path
                 if (mPathTarget != null && mPathTarget.Deleted)
@@ -477,7 +477,7 @@ namespace KittyRun
                     mSettings["show_menus"] = (int)LevelMode.TimeTrialTimeout;
                 }
             }
-            else if (mGameMode == 2)
+            else if (mGameMode == (int)GameMode.Levels)
             {
                 if (mGoal != null && mGoal.GetCollected())
                 {

@@ -154,7 +154,7 @@ namespace KittyRun
             // and mode 2 points the ghost at mPlayer0.
             StartGame(mSettings, mWorld, mCamera, mControlManagers,mResources);
 
-            if (mGameMode == 0)
+            if (mGameMode == (int)GameMode.Normal)
             {
                 mGameTimer = 350;
                 mGoal = new GoalPawn(new Vector2(1350 + 262, 800 - 195), mResources);
@@ -167,7 +167,7 @@ namespace KittyRun
                 AddPowerUps(mResources);
 
             }
-            else if (mGameMode == 1)
+            else if (mGameMode == (int)GameMode.TimeTrial)
             {
                 mGameTimer = 650;
                 // The coin's target flag is set on the player so the player always has the current
@@ -177,7 +177,7 @@ namespace KittyRun
                 AddPawn(mPathTarget);
                 mPathCount = 1;
             }
-            else if (mGameMode == 2)
+            else if (mGameMode == (int)GameMode.Levels)
             {
                 mGameTimer = -1;
                 mGoal = new GoalPawn(new Vector2(1350 + 262, 800 - 195), mResources);
@@ -289,20 +289,20 @@ namespace KittyRun
 
             // A player slot of -1 means the seat is empty. Any profile other than 0, 1 or 2 falls
             // through to a lizard.
-            if (mSettings["game_mode"] == 0)
+            if (mSettings["game_mode"] == (int)GameMode.Normal)
             {
                 if (mSettings["player_1"] != -1)
                 {
                     Vector2 position = new Vector2(1408, 1720);
-                    if (mSettings["player_1"] == 0)
+                    if (mSettings["player_1"] == (int)PlayerPawn.PawnType.Kitty)
                     {
                         mPlayer0 = new KittyPawn(position, mResources);
                     }
-                    else if (mSettings["player_1"] == 1)
+                    else if (mSettings["player_1"] == (int)PlayerPawn.PawnType.Doggy)
                     {
                         mPlayer0 = new DogPawn(position, mResources);
                     }
-                    else if (mSettings["player_1"] == 2)
+                    else if (mSettings["player_1"] == (int)PlayerPawn.PawnType.Bunny)
                     {
                         mPlayer0 = new BunnyPawn(position, mResources);
                     }
@@ -322,15 +322,15 @@ namespace KittyRun
                 if (mSettings["player_2"] != -1)
                 {
                     Vector2 position = new Vector2(1753,1720);
-                    if (mSettings["player_2"] == 0)
+                    if (mSettings["player_2"] == (int)PlayerPawn.PawnType.Kitty)
                     {
                         mPlayer1 = new KittyPawn(position, mResources);
                     }
-                    else if (mSettings["player_2"] == 1)
+                    else if (mSettings["player_2"] == (int)PlayerPawn.PawnType.Doggy)
                     {
                         mPlayer1 = new DogPawn(position, mResources);
                     }
-                    else if (mSettings["player_2"] == 2)
+                    else if (mSettings["player_2"] == (int)PlayerPawn.PawnType.Bunny)
                     {
                         mPlayer1 = new BunnyPawn(position, mResources);
                     }
@@ -349,15 +349,15 @@ namespace KittyRun
                 if (mSettings["player_3"] != -1)
                 {
                     Vector2 position = new Vector2(1300 , 1720);
-                    if (mSettings["player_3"] == 0)
+                    if (mSettings["player_3"] == (int)PlayerPawn.PawnType.Kitty)
                     {
                         mPlayer2 = new KittyPawn(position, mResources);
                     }
-                    else if (mSettings["player_3"] == 1)
+                    else if (mSettings["player_3"] == (int)PlayerPawn.PawnType.Doggy)
                     {
                         mPlayer2 = new DogPawn(position, mResources);
                     }
-                    else if (mSettings["player_3"] == 2)
+                    else if (mSettings["player_3"] == (int)PlayerPawn.PawnType.Bunny)
                     {
                         mPlayer2 = new BunnyPawn(position, mResources);
                     }
@@ -375,15 +375,15 @@ namespace KittyRun
                 if (mSettings["player_4"] != -1)
                 {
                     Vector2 position = new Vector2(2060, 1720);
-                    if (mSettings["player_4"] == 0)
+                    if (mSettings["player_4"] == (int)PlayerPawn.PawnType.Kitty)
                     {
                         mPlayer3 = new KittyPawn(position, mResources);
                     }
-                    else if (mSettings["player_4"] == 1)
+                    else if (mSettings["player_4"] == (int)PlayerPawn.PawnType.Doggy)
                     {
                         mPlayer3 = new DogPawn(position, mResources);
                     }
-                    else if (mSettings["player_4"] == 2)
+                    else if (mSettings["player_4"] == (int)PlayerPawn.PawnType.Bunny)
                     {
                         mPlayer3 = new BunnyPawn(position, mResources);
                     }
@@ -398,21 +398,21 @@ namespace KittyRun
                     GameLogic.AddPlayer(mPlayer3);
                 }
             }
-            else if (mSettings["game_mode"] == 1 || mSettings["game_mode"] == 2)
+            else if (mSettings["game_mode"] == (int)GameMode.TimeTrial || mSettings["game_mode"] == (int)GameMode.Levels)
             {
                 Vector2 position = new Vector2(1408, 1720);
                 // In single-player modes the pawn is bound to whichever controller started the
                 // game, not always controller 0.
                 int controllerNumber = mSettings["main_controller"];
-                if (mSettings["player_1"] == 0)
+                if (mSettings["player_1"] == (int)PlayerPawn.PawnType.Kitty)
                 {
                     mPlayer0 = new KittyPawn(position, mResources);
                 }
-                else if (mSettings["player_1"] == 1)
+                else if (mSettings["player_1"] == (int)PlayerPawn.PawnType.Doggy)
                 {
                     mPlayer0 = new DogPawn(position, mResources);
                 }
-                else if (mSettings["player_1"] == 2)
+                else if (mSettings["player_1"] == (int)PlayerPawn.PawnType.Bunny)
                 {
                     mPlayer0 = new BunnyPawn(position, mResources);
                 }
@@ -428,7 +428,7 @@ namespace KittyRun
             }
             // In story mode the life count is carried in from settings, and Update writes it back
             // when the goal is reached.
-            if (mSettings["game_mode"] == 2)
+            if (mSettings["game_mode"] == (int)GameMode.Levels)
             {
                 mPlayer0.Lives = mSettings["lives"];
             }
@@ -490,7 +490,7 @@ namespace KittyRun
             // only keeps falling.
             mGameTimer -= pElapsed;
             mSettings["game_timer"] = (int)mGameTimer;
-            if (mGameMode == 0)
+            if (mGameMode == (int)GameMode.Normal)
             {
 
                 // Only modes 0 and 2 create a goal, so it is null in mode 1.
@@ -512,7 +512,7 @@ namespace KittyRun
                     mSettings["show_menus"] = 0;
                 }
             }
-            else if (mGameMode == 1)
+            else if (mGameMode == (int)GameMode.TimeTrial)
             {
                 if (mPathTarget != null)
                 {
@@ -542,7 +542,7 @@ namespace KittyRun
                     mSettings["show_menus"] = 5;
                 }
             }
-            else if (mGameMode == 2)
+            else if (mGameMode == (int)GameMode.Levels)
             {
                 if (mGoal != null)
                 {

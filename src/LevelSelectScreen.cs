@@ -202,17 +202,17 @@ namespace KittyRun
                     // level in both keys.
                     mSettings["level"] = mCurrentOption;
                     mSettings["score_board"] = mCurrentOption;
-                    if (mSettings["game_mode"] == 2)
+                    if (mSettings["game_mode"] == (int)GameMode.Levels)
                     {
                         // For game mode 2 an empty name is returned, and it is treated the same as
                         // staying on this screen.
                         mNewScreen = "";
                     }
-                    else if (mSettings["game_mode"] == 1)
+                    else if (mSettings["game_mode"] == (int)GameMode.TimeTrial)
                     {
                         mNewScreen = "single_player_select_screen";
                     }
-                    else if (mSettings["game_mode"] == 0)
+                    else if (mSettings["game_mode"] == (int)GameMode.Normal)
                     {
                         mNewScreen = "player_select_screen";
                     }

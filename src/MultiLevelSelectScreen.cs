@@ -131,13 +131,13 @@ namespace KittyRun {
                 mSettings["score_board"] = mCurrentOption;
                 // Mode 2 selects a level but stays on this screen. Any mode outside 0 to 2 does
                 // the same. A missing "game_mode" throws here.
-                if (mSettings["game_mode"] == 2) {
+                if (mSettings["game_mode"] == (int)GameMode.Levels) {
                     mNewScreen = "";
                 }
-                else if (mSettings["game_mode"] == 1) {
+                else if (mSettings["game_mode"] == (int)GameMode.TimeTrial) {
                     mNewScreen = "start_game";
                 }
-                else if (mSettings["game_mode"] == 0) {
+                else if (mSettings["game_mode"] == (int)GameMode.Normal) {
                     mNewScreen = "player_select_screen";
                 }
             }

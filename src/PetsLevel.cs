@@ -80,7 +80,7 @@ namespace KittyRun
             {
                 Texture2D mTexture;
                 // Game modes 0 and 2 show the map hint; any other mode shows the arrow hint.
-                if (mGameMode == 0 || mGameMode == 2)
+                if (mGameMode == (int)GameMode.Normal || mGameMode == (int)GameMode.Levels)
                 {
                     mTexture = mMapBump;
                 }

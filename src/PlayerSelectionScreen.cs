@@ -217,7 +217,7 @@ namespace KittyRun
 
                 mResources.GetSoundEffect(mSoundSelect).Play();
 
-                mSettings["game_mode"] = 0;
+                mSettings["game_mode"] = (int)GameMode.Normal;
                 mNewScreen = "start_game";
                 Console.WriteLine("Begin Game");
             }
