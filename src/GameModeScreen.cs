@@ -15,11 +15,11 @@ namespace KittyRun
         Texture2D mBackground;
 
         Texture2D mSurvivalBox;
-        float mSurvivalBoxScale = 1.0f;
+        float mMultiPlayerBoxScale = 1.0f;
         Texture2D mTimeAttackBox;
         float mTimeAttackBoxScale = 1.0f;
         Texture2D mMultiPlayerBox;
-        float mMultiPlayerBoxScale = 1.0f;
+        float mSurvivalBoxScale = 1.0f;
 
         Texture2D mScoresBox;
 
@@ -42,9 +42,9 @@ namespace KittyRun
         {
             AudioManager.SetSong(0);
 
-            mSurvivalBoxScale = 1f;
-            mTimeAttackBoxScale = 1f;
             mMultiPlayerBoxScale = 1f;
+            mTimeAttackBoxScale = 1f;
+            mSurvivalBoxScale = 1f;
 
             base.Initalize(mSettings);
         }
@@ -134,22 +134,22 @@ namespace KittyRun
             float mBound = 1.018f + (float)(Math.Cos(mLifeTimer / 10f) * .01f);
             if (mCurrentOption == 0)
             {
-                mSurvivalBoxScale = mBound;
+                mMultiPlayerBoxScale = mBound;
                 mTimeAttackBoxScale = 1f;
-                mMultiPlayerBoxScale = 1f;
+                mSurvivalBoxScale = 1f;
             }
 
             if (mCurrentOption == 1)
             {
                 mTimeAttackBoxScale = mBound;
-                mSurvivalBoxScale = 1f;
                 mMultiPlayerBoxScale = 1f;
+                mSurvivalBoxScale = 1f;
             }
 
             if (mCurrentOption == 2)
             {
-                mMultiPlayerBoxScale = mBound;
-                mSurvivalBoxScale = 1f;
+                mSurvivalBoxScale = mBound;
+                mMultiPlayerBoxScale = 1f;
                 mTimeAttackBoxScale = 1f;
             }
 
@@ -159,7 +159,7 @@ namespace KittyRun
             // "main_menu_screen" wins over the chosen mode.
             bool[] mBackButtons = mControllers[mTempController].GetState();
 
-            if (true == (mBackButtons[(int)Buttons.Back] == true || mBackButtons[(int)Buttons.Shoot] == true))
+            if (mBackButtons[(int)Buttons.Back] == true || mBackButtons[(int)Buttons.Shoot] == true)
             {
                 mResources.GetSoundEffect(mSoundBack).Play();
                 mNewScreen = "main_menu_screen";
@@ -183,17 +183,17 @@ namespace KittyRun
 
             // Drift of ±0.01 around screen centre; the two different rates keep the overlay from
             // tracing a simple circle.
-            float mCosTimer = (float)Math.Sin(mLifeTimer2 * .03f) * .01f;
-            float mSinTimer = (float)Math.Cos(mLifeTimer2 * .043f) * .01f;
+            float mSinTimer = (float)Math.Sin(mLifeTimer2 * .03f) * .01f;
+            float mCosTimer = (float)Math.Cos(mLifeTimer2 * .043f) * .01f;
 
-            mCosTimer += .5f;
             mSinTimer += .5f;
+            mCosTimer += .5f;
 
             mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
             mCamera.DrawUI(mSpriteBatch, mBackground, new Vector2(.5f), Color.White, 0f, mBackgroundMiddle, Vector2.One, SpriteEffects.None);
             // Second, larger, quarter-alpha copy of the background drifts over the first for a
             // slow shimmer.
-            mCamera.DrawUI(mSpriteBatch, mBackground, new Vector2(mCosTimer, mSinTimer), new Color(255, 255, 255, 64), 0f, mBackgroundMiddle, new Vector2(1.1f), SpriteEffects.None);
+            mCamera.DrawUI(mSpriteBatch, mBackground, new Vector2(mSinTimer, mCosTimer), new Color(255, 255, 255, 64), 0f, mBackgroundMiddle, new Vector2(1.1f), SpriteEffects.None);
             mSpriteBatch.End();
 
             // Brightness runs from 2/3 to 1: sin gives 0..0.5, flipped to 0.5..1, then 1 - x/3
@@ -205,8 +205,8 @@ namespace KittyRun
 
             byte mOptionByte = (byte)(mOptionTimer * 255f);
             Color TempMulti = Color.Gray;
-            Color TempSurvival = Color.Gray;
             Color TempTime = Color.Gray;
+            Color TempSurvival = Color.Gray;
 
             // Only the highlighted box gets the pulsing grey; the rest stay Color.Gray.
             if (mSubOption == 0)
@@ -217,21 +217,19 @@ namespace KittyRun
                 }
                 else if (mCurrentOption == 1)
                 {
-                    TempSurvival = new Color(mOptionByte, mOptionByte, mOptionByte, (byte)255);
+                    TempTime = new Color(mOptionByte, mOptionByte, mOptionByte, (byte)255);
                 }
                 else if (mCurrentOption == 2)
                 {
-                    TempTime = new Color(mOptionByte, mOptionByte, mOptionByte, (byte)255);
+                    TempSurvival = new Color(mOptionByte, mOptionByte, mOptionByte, (byte)255);
                 }
             }
 
             mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
 
-            // Tint and scale variables are crossed between boxes; the pairing here decides which
-            // box lights up for each option, so change them together.
-            mCamera.DrawUI(mSpriteBatch, mSurvivalBox, new Vector2(0.27f, 0.75f), TempTime, 0f, mSurvivalMiddle, new Vector2(mScale) * mMultiPlayerBoxScale, SpriteEffects.None);
-            mCamera.DrawUI(mSpriteBatch, mTimeAttackBox, new Vector2(0.73f, 0.5f), TempSurvival, 0f, mTimeMiddle, new Vector2(mScale) * mTimeAttackBoxScale, SpriteEffects.None);
-            mCamera.DrawUI(mSpriteBatch, mMultiPlayerBox, new Vector2(0.27f, 0.25f), TempMulti, 0f, mMPMiddle, new Vector2(mScale) * mSurvivalBoxScale, SpriteEffects.None);
+            mCamera.DrawUI(mSpriteBatch, mSurvivalBox, new Vector2(0.27f, 0.75f), TempSurvival, 0f, mSurvivalMiddle, new Vector2(mScale) * mSurvivalBoxScale, SpriteEffects.None);
+            mCamera.DrawUI(mSpriteBatch, mTimeAttackBox, new Vector2(0.73f, 0.5f), TempTime, 0f, mTimeMiddle, new Vector2(mScale) * mTimeAttackBoxScale, SpriteEffects.None);
+            mCamera.DrawUI(mSpriteBatch, mMultiPlayerBox, new Vector2(0.27f, 0.25f), TempMulti, 0f, mMPMiddle, new Vector2(mScale) * mMultiPlayerBoxScale, SpriteEffects.None);
 
             // Drawn only when a gamer is set; mGamerProfile must be filled by then or this throws.
             if (MenuScreen.gamer != null)

@@ -194,22 +194,22 @@ namespace KittyRun
 
             mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
             
-            Vector2 middle0 = new Vector2(mBackground.Width, mBackground.Height) / 2f;
-            Vector2 mMamaMiddle = new Vector2(mText0.Width, mText0.Height) / 2f;
-            Vector2 miniMamaMiddle = new Vector2(mText1.Width, mText1.Height) / 2f;
+            Vector2 mBackgroundMiddle = new Vector2(mBackground.Width, mBackground.Height) / 2f;
+            Vector2 mText0Middle = new Vector2(mText0.Width, mText0.Height) / 2f;
+            Vector2 mText1Middle = new Vector2(mText1.Width, mText1.Height) / 2f;
 
-            float mCosTimer = (float)Math.Sin(mLifeTimer * .03f) * .01f;
-            float mSinTimer = (float)Math.Cos(mLifeTimer * .043f) * .01f;
+            float mSinTimer = (float)Math.Sin(mLifeTimer * .03f) * .01f;
+            float mCosTimer = (float)Math.Cos(mLifeTimer * .043f) * .01f;
 
-            mCosTimer += .5f;
             mSinTimer += .5f;
+            mCosTimer += .5f;
 
-            mCamera.DrawUI(mSpriteBatch, mBackground, new Vector2(.5f, .5f), Color.SkyBlue, 0f, middle0, new Vector2(1f), SpriteEffects.None);
-            mCamera.DrawUI(mSpriteBatch, mBackground, new Vector2(mCosTimer, mSinTimer), new Color(255, 255, 255, 64), 0f, middle0, new Vector2(1.1f), SpriteEffects.None);
+            mCamera.DrawUI(mSpriteBatch, mBackground, new Vector2(.5f, .5f), Color.SkyBlue, 0f, mBackgroundMiddle, new Vector2(1f), SpriteEffects.None);
+            mCamera.DrawUI(mSpriteBatch, mBackground, new Vector2(mSinTimer, mCosTimer), new Color(255, 255, 255, 64), 0f, mBackgroundMiddle, new Vector2(1.1f), SpriteEffects.None);
 
             // Uses mText0's centre as origin for mText2, so the placement depends on both
             // textures' sizes.
-            mCamera.DrawUI(mSpriteBatch, mText2, new Vector2(.46f, .23f), Color.White, 0f, mMamaMiddle, new Vector2(1f), SpriteEffects.None);
+            mCamera.DrawUI(mSpriteBatch, mText2, new Vector2(.46f, .23f), Color.White, 0f, mText0Middle, new Vector2(1f), SpriteEffects.None);
 
             if (MenuScreen.gamer != null)
             {
@@ -222,8 +222,8 @@ namespace KittyRun
             // sits on top.
             mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
 
-            mCamera.DrawUI(mSpriteBatch, mText0, new Vector2(.5f, .65f), mTextColor0, 0f, mMamaMiddle, new Vector2(mTextScale0), SpriteEffects.None);
-			mCamera.DrawUI(mSpriteBatch, mText1, new Vector2(.5f , .75f), mTextColor1, 0f, miniMamaMiddle, new Vector2(mTextScale1), SpriteEffects.None);
+            mCamera.DrawUI(mSpriteBatch, mText0, new Vector2(.5f, .65f), mTextColor0, 0f, mText0Middle, new Vector2(mTextScale0), SpriteEffects.None);
+			mCamera.DrawUI(mSpriteBatch, mText1, new Vector2(.5f , .75f), mTextColor1, 0f, mText1Middle, new Vector2(mTextScale1), SpriteEffects.None);
             
 
             mSpriteBatch.End();
