@@ -9,6 +9,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using KittyRun.Engine;
+using KittyRun.Scenes.Main;
 using LevelGeometry = KittyRun.Engine.LevelGeometry;
 
 namespace KittyRun
@@ -529,7 +530,7 @@ namespace KittyRun
                 // Arcade only ends on the timer. Reaching the goal never ends the game by itself.
                 if (mGameTimer < 0)
                 {
-                    mSettings["show_menus"] = 0; //gameOver
+                    mSettings["show_menus"] = (int)LevelMode.Acquire;
                 }
             }
             //Time Trial
@@ -543,7 +544,7 @@ namespace KittyRun
                     // mTimeTrialPath[mPathCount] never reads past the end.
                     if (mPathCount >= mTimeTrialPath.Count)
                     {
-                        mSettings["show_menus"] = 1; //win
+                        mSettings["show_menus"] = (int)LevelMode.TimeTrial; //win
                         //finish
                     }
                     else
@@ -561,7 +562,7 @@ namespace KittyRun
                 // 5.
                 if (mGameTimer < 0)
                 {
-                    mSettings["show_menus"] = 5;
+                    mSettings["show_menus"] = (int)LevelMode.TimeTrialTimeout;
                 }
             }
             else if (mGameMode == (int)GameMode.Levels)
@@ -590,7 +591,7 @@ namespace KittyRun
                 // while player 0 has no lives left.
                 if (mPlayer0.Lives <= 0)
                 {
-                    mSettings["show_menus"] = 7;
+                    mSettings["show_menus"] = (int)LevelMode.StoryGameOver;
                 }
             }
             base.Update(mGameTime, mParticleManager, mResources, mSettings);

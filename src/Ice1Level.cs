@@ -2,6 +2,7 @@ namespace KittyRun
 {
     using KittyRun.Engine;
     using KittyRun.Engine.LevelGeometry;
+    using KittyRun.Scenes.Main;
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Graphics;
     using System;
@@ -455,7 +456,7 @@ namespace KittyRun
                 }
                 if (this.mGameTimer < 0f)
                 {
-                    mSettings["show_menus"] = 0;
+                    mSettings["show_menus"] = (int)LevelMode.Acquire;
                 }
             }
             else if (this.mGameMode == (int)GameMode.TimeTrial)
@@ -468,7 +469,7 @@ namespace KittyRun
                     // and sets the count to 1, so the run ends after all 22 points are collected.
                     if (this.mPathCount >= this.mTimeTrialPath.Count)
                     {
-                        mSettings["show_menus"] = 1;
+                        mSettings["show_menus"] = (int)LevelMode.TimeTrial;
                     }
                     else
                     {
@@ -483,7 +484,7 @@ namespace KittyRun
                 // timer runs out, the timeout value 5 overwrites the finish value 1.
                 if (this.mGameTimer < 0f)
                 {
-                    mSettings["show_menus"] = 5;
+                    mSettings["show_menus"] = (int)LevelMode.TimeTrialTimeout;
                 }
             }
             else if (this.mGameMode == (int)GameMode.Levels)
@@ -497,7 +498,7 @@ namespace KittyRun
                 }
                 if (this.mPlayer0.Lives <= 0)
                 {
-                    mSettings["show_menus"] = 7;
+                    mSettings["show_menus"] = (int)LevelMode.StoryGameOver;
                 }
             }
             base.Update(mGameTime, mParticleManager, mResources, mSettings);

@@ -9,6 +9,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using KittyRun.Engine;
 using KittyRun.Engine.LevelGeometry;
+using KittyRun.Scenes.Main;
 
 namespace KittyRun
 {
@@ -430,7 +431,7 @@ namespace KittyRun
                 }
                 if (mGameTimer < 0)
                 {
-                    mSettings["show_menus"] = 0;//mainmenu
+                    mSettings["show_menus"] = (int)LevelMode.Acquire;
                 }
             }
             else if (mGameMode == (int)GameMode.TimeTrial)
@@ -442,7 +443,7 @@ namespace KittyRun
                     // the win menu is requested every update until the mode changes.
                     if (mPathCount >= mTimeTrialPath.Count)
                     {
-                        mSettings["show_menus"] = 1;//you win!
+                        mSettings["show_menus"] = (int)LevelMode.TimeTrial;//you win!
                     }
                     else
                     {
@@ -456,7 +457,7 @@ namespace KittyRun
 
                 if (mGameTimer < 0)
                 {
-                    mSettings["show_menus"] = 5;//game over
+                    mSettings["show_menus"] = (int)LevelMode.TimeTrialTimeout;
                 }
             }
             else if (mGameMode == (int)GameMode.Levels)
@@ -474,7 +475,7 @@ namespace KittyRun
                 // that reads it.
                 if (mPlayer0.Lives <= 0)
                 {
-                    mSettings["show_menus"] = 7; 
+                    mSettings["show_menus"] = (int)LevelMode.StoryGameOver;
                 }
             }
 

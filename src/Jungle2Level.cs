@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using KittyRun.Engine;
 using KittyRun.Engine.LevelGeometry;
+using KittyRun.Scenes.Main;
 using Microsoft.Xna.Framework.Graphics;
 namespace KittyRun
 {
@@ -509,7 +510,7 @@ namespace KittyRun
                 }
                 if (mGameTimer < 0)
                 {
-                    mSettings["show_menus"] = 0;
+                    mSettings["show_menus"] = (int)LevelMode.Acquire;
                 }
             }
             else if (mGameMode == (int)GameMode.TimeTrial)
@@ -522,7 +523,7 @@ namespace KittyRun
                         // finished.
                         if (mPathCount >= mTimeTrialPath.Count)
                         {
-                            mSettings["show_menus"] = 1;
+                            mSettings["show_menus"] = (int)LevelMode.TimeTrial;
                         }
                         else
                         {
@@ -539,7 +540,7 @@ namespace KittyRun
                 // update that the timer drops below zero, the value 5 overwrites 1.
                 if (mGameTimer < 0)
                 {
-                    mSettings["show_menus"] = 5;
+                    mSettings["show_menus"] = (int)LevelMode.TimeTrialTimeout;
                 }
             }
             else if (mGameMode == (int)GameMode.Levels)
@@ -561,7 +562,7 @@ namespace KittyRun
                 if (mPlayer0.Lives <= 0)
                 {
 
-                    mSettings["show_menus"] = 7;
+                    mSettings["show_menus"] = (int)LevelMode.StoryGameOver;
                 }
             }
             base.Update(mGameTime, mParticleManager, mResources, mSettings);
