@@ -155,13 +155,13 @@ namespace KittyRun
             mLastButtons = mControllers[iPlayerIndex].GetLastState();
             mButtons = mControllers[iPlayerIndex].GetState();
             // This acts on the press edge only, so holding the button moves one step.
-            if (mButtons[1] && mLastButtons[1] == false)
+            if (mButtons[(int)Buttons.Down] && mLastButtons[(int)Buttons.Down] == false)
             {
                 mSubOption = 0;
                 mCurrentOption++;
                 mResources.GetSoundEffect(mSoundClick).Play();
             }
-            else if (mButtons[0] && mLastButtons[0] == false)
+            else if (mButtons[(int)Buttons.Up] && mLastButtons[(int)Buttons.Up] == false)
             {
                 mSubOption = 0;
                 mCurrentOption--;
@@ -170,12 +170,12 @@ namespace KittyRun
 
             // The left and right toggles check the held state, not the edge. The checks are
             // ordered so that one frame cannot flip the option back.
-            if (mButtons[2] && mSubOption == 1)
+            if (mButtons[(int)Buttons.Left] && mSubOption == 1)
             {
                 mSubOption = 0;
                 mResources.GetSoundEffect(mSoundClick).Play();
             }
-            if (mButtons[3] && mSubOption == 0)
+            if (mButtons[(int)Buttons.Right] && mSubOption == 0)
             {
                 mSubOption = 1;
                 mResources.GetSoundEffect(mSoundClick).Play();
@@ -191,9 +191,8 @@ namespace KittyRun
                 mCurrentOption = 0;
             }
 
-            // The confirm check uses the held state, so it fires on every frame the button is
-            // down.
-            if (mButtons[4])
+            // Jump is true only on the frame its button goes down, so this fires once a press.
+            if (mButtons[(int)Buttons.Jump])
             {
                 mResources.GetSoundEffect(mSoundSelect).Play();
                 if (mSubOption == 0)
@@ -298,7 +297,7 @@ namespace KittyRun
             //Checks for the back button press
             mSettings.TryGetValue("main_controller", out iPlayerIndex);
             bool[] buttons = mControllers[iPlayerIndex].GetState();
-            if (buttons[7] || buttons[5])
+            if (buttons[(int)Buttons.Back] || buttons[(int)Buttons.Shoot])
             {
                 mResources.GetSoundEffect(mSoundBack).Play();
                 mNewScreen = "game_mode_screen";

@@ -84,8 +84,8 @@ namespace KittyRun
             mSettings.TryGetValue("main_controller", out index);
             bool[] mButtons = mControllers[index].GetState();
 
-            // Button slots 4 and 5 both return to the game mode screen.
-            if (mButtons[4] || mButtons[5])
+            // Jump and Shoot both return to the game mode screen.
+            if (mButtons[(int)Buttons.Jump] || mButtons[(int)Buttons.Shoot])
             {
                 mNewScreen = "game_mode_screen";
             }

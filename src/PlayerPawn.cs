@@ -207,9 +207,9 @@ namespace KittyRun
                 mRight = -new Vector2(-mDown.Y, mDown.X);
             }
 
-            // Button 8 also drops a held mine or bomb later in this method, so pressing it prints
+            // Attack also drops a held mine or bomb later in this method, so pressing it prints
             // the position at the same time.
-            if (mButtonsState[8])
+            if (mButtonsState[(int)Buttons.Attack])
             {
                 Console.WriteLine(mBodyGeometry.Position.X + "f, " + mBodyGeometry.Position.Y + "f");
             }
@@ -263,7 +263,7 @@ namespace KittyRun
 
             // ugly hack (to test camera)
             mForceZoomOut = false;
-            if (mButtonsState[9])
+            if (mButtonsState[(int)Buttons.RightTrigger])
             {
                 mForceZoomOut = true;
             }
@@ -477,7 +477,7 @@ namespace KittyRun
 
             // A mine or bomb is dropped only if one is held, and it is consumed immediately. The
             // new pawn goes into mLocalPawns at the current position.
-            if (mButtonsState[8])
+            if (mButtonsState[(int)Buttons.Attack])
             {
                 if (mPowerUp == "mine")
                 {
