@@ -481,7 +481,7 @@ namespace KittyRun
                     }
                 }
                 // This check runs after the path check. If the last coin is taken on the frame the
-                // timer runs out, the timeout value 5 overwrites the finish value 1.
+                // timer runs out, TimeTrialTimeout overwrites TimeTrial.
                 if (this.mGameTimer < 0f)
                 {
                     mSettings["show_menus"] = (int)LevelMode.TimeTrialTimeout;

@@ -537,7 +537,7 @@ namespace KittyRun
                     }
                 }
                 // This check runs after the path check, so if the last coin is taken in the same
-                // update that the timer drops below zero, the value 5 overwrites 1.
+                // update that the timer drops below zero, TimeTrialTimeout overwrites TimeTrial.
                 if (mGameTimer < 0)
                 {
                     mSettings["show_menus"] = (int)LevelMode.TimeTrialTimeout;

@@ -89,17 +89,17 @@ namespace KittyRun
             mLastMainButtons = mControllers[mMainController].GetLastState();
             mMainButtons = mControllers[mMainController].GetState();
 
-            if (mMainButtons[7])
+            if (mMainButtons[(int)Buttons.Back])
             {
                 mResources.GetSoundEffect(mSoundBack).Play();
                 mNewScreen = "multi_level_select_screen";
             }
 
-            // Before joining, the main controller's button 5 leaves the screen; after joining, the
+            // Before joining, the main controller's Shoot leaves the screen; after joining, the
             // same button only removes that player.
             if(!mPlayersJoined[mMainController])
             {
-                if (mMainButtons[5] && !mLastMainButtons[5])
+                if (mMainButtons[(int)Buttons.Shoot] && !mLastMainButtons[(int)Buttons.Shoot])
                 {
                     mResources.GetSoundEffect(mSoundBack).Play();
                     mNewScreen = "multi_level_select_screen";
@@ -112,7 +112,7 @@ namespace KittyRun
                 bool[] mState = mControllers[i].GetState();
 
                 // Joining starts on portrait 1 because portrait 0 is the sign-in placeholder.
-                if (!mPlayersJoined[i] && mState[6])
+                if (!mPlayersJoined[i] && mState[(int)Buttons.Start])
                 {
                     mResources.GetSoundEffect(mSoundSelect).Play();
 
@@ -125,14 +125,14 @@ namespace KittyRun
                 {
                     if(!mPlayersSelected[i])
                     {
-                        if (mState[1] && !mLast[1])
+                        if (mState[(int)Buttons.Down] && !mLast[(int)Buttons.Down])
                         {
                             mLifeTimer = 0;
                             mCurrentPortrait[i]++;
                             mSwitchMovie[i].Play(0);
                             mResources.GetSoundEffect(mSoundClick).Play();
                         }
-                        else if (mState[0] && !mLast[0])
+                        else if (mState[(int)Buttons.Up] && !mLast[(int)Buttons.Up])
                         {
                             mLifeTimer = 0;
                             mCurrentPortrait[i]--;
@@ -151,13 +151,13 @@ namespace KittyRun
                         {
                             // Confirming uses the held state rather than a fresh press, so holding
                             // the button confirms as soon as the pet becomes free.
-                            if(mState[4])
+                            if(mState[(int)Buttons.Jump])
                             {
                                 mPlayersSelected[i] = true;
                             }
                         }
 
-                        if(mState[5] && !mLast[5])
+                        if(mState[(int)Buttons.Shoot] && !mLast[(int)Buttons.Shoot])
                         {
                             mResources.GetSoundEffect(mSoundSelect).Play();
 
@@ -169,7 +169,7 @@ namespace KittyRun
                     }
                     else
                     {
-                        if(mState[5])
+                        if(mState[(int)Buttons.Shoot])
                         {
                             mResources.GetSoundEffect(mSoundBack).Play();
                             mPlayersSelected[i] = false;

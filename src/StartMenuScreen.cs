@@ -97,7 +97,7 @@ namespace KittyRun
             {
                 bool[] state = mControllers[i].GetState();
 
-                if (state[6])
+                if (state[(int)Buttons.Start])
                 {
                     mSettings["main_controller"] = i;
 

@@ -64,7 +64,7 @@ namespace KittyRun
             bool[] mState = mControllers[mMainController].GetState();
 
             // Buttons 7 and 8 both go back to level select.
-            if (mState[7] || mState[8])
+            if (mState[(int)Buttons.Back] || mState[(int)Buttons.Attack])
             {
                 mResources.GetSoundEffect(mSoundBack).Play();
                 mNewScreen = "level_select_screen";
@@ -72,7 +72,7 @@ namespace KittyRun
 
             // Button 4 is checked after the back buttons, so if both are pressed on the same frame
             // the selection screen wins.
-            if(mState[4])
+            if(mState[(int)Buttons.Jump])
             {
                 mResources.GetSoundEffect(mSoundSelect).Play();
                 mNewScreen = "single_player_select_screen";
